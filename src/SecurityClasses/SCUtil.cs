@@ -427,7 +427,7 @@ namespace seltaLia
 			int number = -1;
 
 			strSqlCmd = connection.Application.GetAtomText(strCmdAtom, AtomType.atSql);
-			if (connection.Execute(strSqlCmd, ref res) != (int)SqlError.seOK)
+			if (connection.Execute(strSqlCmd, out res) != (int)SqlError.seOK)
 				throw (new Exception("Cannot Execute Command"));
 			using (res)
 			{

@@ -8,9 +8,8 @@ using RepPP.Toolkit;
 using RepPP.Toolkit.Window;
 using RepPP.Framework;
 using RepPP.Framework.Window;
-using SCProtec;
+using static seltaLia.SCProtec;
 using RepPP.Debug;
-using SharedUtils;
 using RepPP.Toolkit.Window.Ext;
 using RepPP.Framework.Window.Ext;
 using System.Collections.Generic;
@@ -291,7 +290,7 @@ namespace seltaLia
             // Call parent method
             //
             base.InitMenu();
-
+            SetToolBarbuttonsToolTips(dotNetBarManagerMain.Bars["barCard"]);
         }
         private void OnFrmLoad(object sender, EventArgs e)
         {

@@ -1,0 +1,120 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using RepPP;
+using RepPP.Framework.Window;
+
+namespace seltaLia
+{
+	/// <summary>
+	/// Base of the Security Editor childs: the editor of one record (or of a list) of the console.
+	/// </summary>
+	public class frmSecEditorChildBase : frmSBChildEditor
+	{
+		#region Module Data
+		/// <summary>
+		/// The editor types; the record types agree with frmProtecEditor.GetEditorTypeFromRowsetDefNameI.
+		/// </summary>
+		public enum ProtEditorChildTypeE
+		{
+			PROTE_USER = 0,
+			PROTE_GROUP = 1,
+			PROTE_ROLE = 2,
+			PROTE_USERS = 3,
+			PROTE_GROUPS = 4,
+			PROTE_ROLESCAT = 5,
+			PROTE_ROLES = 6,
+			PROTE_SECURITYS = 7,
+			PROTE_FUNCTIONSCAT = 8,
+			PROTE_FUNCTIONS = 9,
+			PROTE_FUNCTION = 10,
+			PROTE_PROGGROUPS = 11,
+			PROTE_PROGGROUP = 12,
+			PROTE_COMPANIES = 13,
+			PROTE_COMPANY = 14,
+			PROTE_ENTRIES = 15,
+			PROTE_ENTRY = 16
+		}
+
+		protected frmProtecEditor m_frmEditor;
+		protected ISelectionBufferUI m_selectionBufferUI;
+		protected SCProtec.EditorParamsStruct m_switches;
+		private int m_iNextTop = 12;
+		#endregion
+
+		#region Module creation and destruction
+		/// <summary>
+		/// Constructor.
+		/// </summary>
+		/// <param name="app">Application Object.</param>
+		/// <param name="frmEditor">Editor Window Form.</param>
+		/// <param name="selectionBufferUI">ISelectionBufferUI Object.</param>
+		/// <param name="rowsetSelectionBuffer">Rowset Selection Buffer.</param>
+		/// <param name="switches">Protec Editor switches activated.</param>
+		/// <param name="eType">Editor type.</param>
+		public frmSecEditorChildBase(RepPP.Application app, frmProtecEditor frmEditor, ISelectionBufferUI selectionBufferUI,
+			RepPP.Rowset rowsetSelectionBuffer, SCProtec.EditorParamsStruct switches, ProtEditorChildTypeE eType)
+			: base(app, rowsetSelectionBuffer, (int)eType)
+		{
+			m_frmEditor = frmEditor;
+			m_selectionBufferUI = selectionBufferUI;
+			m_switches = switches;
+			Font = new Font("Tahoma", 8.25F);
+		}
+		#endregion
+
+		#region Module methods
+		/// <summary>
+		/// Adds the label and the editor of a field of the editor's record, below the previous ones.
+		/// </summary>
+		/// <param name="strFieldName">Field name in the record's rowset def.</param>
+		/// <returns>The field editor.</returns>
+		protected RepPPField AddField(string strFieldName)
+		{
+			string strRowsetName = RowsetTree.RootRowset.RowsetDef.Name;
+			RepPPStat staField = new RepPPStat();
+			staField.RowsetName = strRowsetName;
+			staField.FieldName = strFieldName;
+			staField.Name = "sta" + strFieldName;
+			staField.SetBounds(8, m_iNextTop + 3, 120, 16);
+
+			RepPPField fldField = new RepPPField();
+			fldField.RowsetName = strRowsetName;
+			fldField.FieldName = strFieldName;
+			fldField.Name = "fld" + strFieldName;
+			if (fldField.FieldDef.HasChoiceList)
+			{
+				fldField.ControlType = CtlType.ComboBox;
+			}
+			fldField.SetBounds(136, m_iNextTop, 300, 21);
+
+			Controls.Add(staField);
+			Controls.Add(fldField);
+			m_iNextTop += 26;
+			return fldField;
+		}
+
+		/// <summary>
+		/// The top of the next free row of the editor.
+		/// </summary>
+		protected int NextTop
+		{
+			get { return m_iNextTop; }
+			set { m_iNextTop = value; }
+		}
+
+		/// <summary>
+		/// Before a search replaces the list, the editor's changes are saved or dropped as the user says; Cancel cancels the search.
+		/// </summary>
+		/// <param name="method">Search method to execute.</param>
+		/// <param name="e">Event argument.</param>
+		public virtual void OnBeforeSearchMethodExecute(RepPP.Toolkit.ISearchMethod method, RepPP.Toolkit.BeforeExecuteEventArgs e)
+		{
+			if (!AskSaveB())
+			{
+				e.Cancel = true;
+			}
+		}
+		#endregion
+	}
+}

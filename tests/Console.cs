@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using RepPP;
+using RepPP.Framework.Window;
+using seltaLia;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Security.Tests
+{
+	/// <summary>The console as the program starts it, on a new database seeded with the given SQL.</summary>
+	public sealed class Console : IDisposable
+	{
+		public readonly SCProtec Protec;
+		public readonly frmProtecEditor Editor;
+		public readonly RepPP.Application App;
+		public readonly List<string> Messages = new List<string>();
+		/// <summary>The answer given to the next questions (Yes / No / Cancel).</summary>
+		public DialogResult Answer = DialogResult.OK;
+
+		public Console(params string[] seed)
+		{
+			RepPP.Application.Reset();
+			string strDir = Path.Combine(Path.GetTempPath(), "ProtecTests");
+			Directory.CreateDirectory(strDir);
+			foreach (string f in new[] { "Protec.xml", "Protec.sql", "Protec.oia", "Protec.xsl" })
+				File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, f), Path.Combine(strDir, f), true);
+			File.Delete(Path.Combine(strDir, "Protec.db"));
+			File.Delete(Path.Combine(strDir, "Protec.ui.xml"));
+			RepPP.Application.DataFolder = strDir;
+			RepPP.Toolkit.Window.UIConfigurationHelper.FilePath = Path.Combine(strDir, "Protec.ui.xml");
+			Errors.Show = (strText, strTitle, buttons) => { Messages.Add(strText); return Answer; };
+			App = RepPP.Application.Create();
+			App.Init("PROTEC", "PROTEC", "PROTEC", "ADMIN", "", LanguageCode.English);
+			foreach (string strSql in seed) Assert.Equal(0, (int)App.DataConnection.Execute(strSql));
+			SCProtec.EditorParamsStruct switches = new SCProtec.EditorParamsStruct();
+			switches.bShowCategory = true;
+			Protec = new SCProtec("ADMIN", "", "PROTEC", "PROTEC", "PROTEC", 0, true, false, switches);
+			Editor = frmProtecEditor.CurrentProtecEditor;
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		public frmSBChildEditor Current { get { return Editor.SBEditor.CurrentEditor; } }
+
+		public TreeNode Node(string strText)
+		{
+			return Editor.treeView.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).First(n => n.Text == strText);
+		}
+
+		public void Select(string strNode) { Editor.treeView.SelectedNode = Node(strNode); System.Windows.Forms.Application.DoEvents(); }
+
+		public string[] ListTexts { get { return Editor.ListviewSB.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); } }
+
+		public void SelectItem(string strText)
+		{
+			Editor.ListviewSB.SelectItem(Editor.ListviewSB.Items.Cast<ListViewItem>().First(i => i.Text == strText).Index);
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		/// <summary>Types into the current editor's field.</summary>
+		public void Type(string strField, string strText)
+		{
+			RepPPField fld = (RepPPField)Current.Controls.Find("fld" + strField, true)[0];
+			fld.InnerControl.Text = strText;
+		}
+
+		public string Field(string strField) { return ((RepPPField)Current.Controls.Find("fld" + strField, true)[0]).FieldDef.Value; }
+
+		public string Sql(string strSql) { return App.DataConnection.Execute(strSql, out SqlCursor c) == 0 && c.Fetch() == 0 ? c.GetColumnValue(0) : null; }
+
+		/// <summary>Runs an action that opens a modal dialog; the dialog is closed at once and returned.</summary>
+		public Form Modal(Action open)
+		{
+			Form found = null;
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				found = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+				if (found != null) { timer.Stop(); found.Close(); }
+			};
+			timer.Start();
+			open();
+			timer.Dispose();
+			return found;
+		}
+
+		public void Dispose()
+		{
+			Editor.Close();
+			Protec.Dispose();
+			RepPP.Application.Reset();
+		}
+	}
+}
