@@ -291,6 +291,9 @@ namespace seltaLia
             //
             base.InitMenu();
             SetToolBarbuttonsToolTips(dotNetBarManagerMain.Bars["barCard"]);
+            m_scSecTreeView.ContextMenu = new ContextMenu(new MenuItem[] {
+                new MenuItem(ControlTextTranslator.GetItemText("miContextNew", "Text"), new EventHandler(OnNewContextMenuClick)),
+                new MenuItem(ControlTextTranslator.GetItemText("miContextDel", "Text"), new EventHandler(OnDelContextMenuClick)) });
         }
         private void OnFrmLoad(object sender, EventArgs e)
         {
