@@ -616,6 +616,14 @@ namespace RepPP.Framework.Window.Ext
 		{
 			SCRepTreeViewListViewMultiSBEditor sb = m_baseSBEditor as SCRepTreeViewListViewMultiSBEditor;
 			if (sb == null || CurrentNode == null) return;
+			RowsetTreeDefNode root = m_app.RowsetTreeDefs[CurrentNode.SelectionBufferRowsetTreeName].Nodes[0];
+			SqlCursor cursor;
+			if (m_app.DataConnection.Execute(m_app.Tool.SetSqlWhere(root.SelectSqlCommand, strWhere), out cursor) != SqlCallStatus.SUCCESS)
+			{
+				m_app.Errors.Add(0, ErrorLevel.Error, m_app.DataConnection.ErrorMessage, Text, ObjType.Rowset, null);
+				return;
+			}
+			cursor.Dispose();
 			DirectSearchMethod method = new DirectSearchMethod(strWhere);
 			BeforeExecuteEventArgs e = new BeforeExecuteEventArgs();
 			OnBeforeSearchMethodExecute(method, e);
@@ -624,6 +632,7 @@ namespace RepPP.Framework.Window.Ext
 			sb.NextSearchMethodIndex = sb.SearchMethods.Count - 1;
 			lvSB.Tag = null;
 			sb.FillListViewV(CurrentNode, null);
+			mainStatusBar.Panels[0].Text = Convert.ToString(lvSB.Tag);
 		}
 
 		protected virtual void OnBeforeSearchMethodExecute(ISearchMethod method, BeforeExecuteEventArgs e) { }
