@@ -73,14 +73,17 @@ namespace Security.Tests
 		public string Sql(string strSql) { return App.DataConnection.Execute(strSql, out SqlCursor c) == 0 && c.Fetch() == 0 ? c.GetColumnValue(0) : null; }
 
 		/// <summary>Runs an action that opens a modal dialog; the dialog is closed at once and returned.</summary>
-		public Form Modal(Action open)
+		public Form Modal(Action open, Action<Form> act = null)
 		{
 			Form found = null;
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
 			{
-				found = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-				if (found != null) { timer.Stop(); found.Close(); }
+				found = System.Windows.Forms.Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
+				if (found == null) return;
+				timer.Stop();
+				if (act != null) act(found);
+				if (found.Visible) found.Close();
 			};
 			timer.Start();
 			open();

@@ -91,6 +91,7 @@ namespace RepPP
 					ComboBox cb = new ComboBox();
 					cb.DropDownStyle = m_eType == CtlType.ctlAutoComplCombo ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
 					cb.SelectedIndexChanged += (s, e) => OnUserChange();
+					cb.DropDown += (s, e) => { if (FieldDef != null) FillItems(cb, FieldDef.ChoiceList); };
 					cb.TextChanged += (s, e) => { if (cb.DropDownStyle == ComboBoxStyle.DropDown) OnUserChange(); };
 					m_ctl = cb;
 					break;
@@ -152,10 +153,7 @@ namespace RepPP
 				{
 					ComboBox cb = (ComboBox)m_ctl;
 					ChoiceList list = def.ChoiceList;
-					cb.BeginUpdate();
-					cb.Items.Clear();
-					foreach (string strDesc in list.Descriptions) cb.Items.Add(strDesc);
-					cb.EndUpdate();
+					FillItems(cb, list);
 					int i = list.FindCode(strValue);
 					if (i >= 0) cb.SelectedIndex = i;
 					else if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = strValue;
@@ -170,6 +168,19 @@ namespace RepPP
 				else if (m_ctl.Text != strValue) m_ctl.Text = strValue;
 			}
 			finally { m_bUpdating = false; }
+		}
+
+		private void FillItems(ComboBox cb, ChoiceList list)
+		{
+			bool bUpdating = m_bUpdating;
+			m_bUpdating = true;
+			string strText = cb.Text;
+			cb.BeginUpdate();
+			cb.Items.Clear();
+			foreach (string strDesc in list.Descriptions) cb.Items.Add(strDesc);
+			cb.EndUpdate();
+			if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = strText;
+			m_bUpdating = bUpdating;
 		}
 
 		/// <summary>What the user typed or chose goes into the field.</summary>

@@ -40,6 +40,7 @@ namespace RepPP.Toolkit.Window
 	public class FieldErrorProvider : ErrorProvider
 	{
 		public ErrorIconAlignment ErrorIconAlignment = ErrorIconAlignment.MiddleRight;
+		public FieldErrorProvider() { BlinkStyle = ErrorBlinkStyle.NeverBlink; }
 		public void Reset() { Clear(); }
 		public void AddError(Control owner, FieldDef fieldDef, string strText)
 		{
@@ -380,6 +381,7 @@ namespace RepPP.Framework.Window
 				m_bSelecting = true;
 				m_listView.SelectItemFromKey(CurrentEditor.CurrentKey);
 				m_bSelecting = false;
+				CurrentEditor.RowsetTree.RootRowset.Select();
 				return;
 			}
 			Rowset sb = m_listView.Rowset;

@@ -110,6 +110,15 @@ namespace RepPP.Toolkit.Window
 		private RowsetDef m_def;
 		public Rowset Rowset { get; set; }
 
+		/// <summary>The selected item's line becomes the rowset's current line.</summary>
+		protected override void OnSelectedIndexChanged(EventArgs e)
+		{
+			ListViewLineItem item = SelectedItem as ListViewLineItem;
+			int iLine = item == null || Rowset == null ? -1 : Rowset.LineFromBookmark(item.LineBookmark);
+			if (iLine >= 0) Rowset.SelectLine(iLine);
+			base.OnSelectedIndexChanged(e);
+		}
+
 		public RowsetDef RowsetDef
 		{
 			get { return m_def; }

@@ -131,6 +131,8 @@ namespace RepPP
 		public bool IsRequired;
 		public bool IsVisible;
 		public bool IsReadOnly;
+		/// <summary>A key part that may stay empty (an assignment's optional context).</summary>
+		public bool IsEmptyKeyAllowed;
 		public string Prompt;
 		public int Length;
 		public string ChoiceAtom;
@@ -148,6 +150,7 @@ namespace RepPP
 			IsRequired = e.GetAttribute("req") == "1";
 			IsVisible = e.GetAttribute("vis") != "0";
 			IsReadOnly = e.GetAttribute("ro") == "1";
+			IsEmptyKeyAllowed = e.GetAttribute("empty") == "1";
 			Prompt = e.HasAttribute("prompt") ? e.GetAttribute("prompt") : Name;
 			Length = e.HasAttribute("len") ? int.Parse(e.GetAttribute("len")) : 20;
 			ChoiceAtom = e.GetAttribute("choice");
@@ -158,7 +161,7 @@ namespace RepPP
 		{
 			RowsetDef = def;
 			Name = src.Name; ColName = src.ColName; TableName = def.TableName; DataType = src.DataType;
-			IsPrimaryKey = src.IsPrimaryKey; IsRequired = src.IsRequired; IsVisible = src.IsVisible; IsReadOnly = src.IsReadOnly;
+			IsPrimaryKey = src.IsPrimaryKey; IsRequired = src.IsRequired; IsVisible = src.IsVisible; IsReadOnly = src.IsReadOnly; IsEmptyKeyAllowed = src.IsEmptyKeyAllowed;
 			Prompt = src.Prompt; Length = src.Length; ChoiceAtom = src.ChoiceAtom; DefaultValue = src.DefaultValue;
 		}
 
@@ -217,7 +220,7 @@ namespace RepPP
 		{
 			string strValue = Value;
 			string strError = null;
-			if ((IsRequired || IsPrimaryKey) && strValue.Trim().Length == 0)
+			if ((IsRequired || IsPrimaryKey && !IsEmptyKeyAllowed) && strValue.Trim().Length == 0)
 				strError = RowsetDef.Application.GetAtomText("errRequiredField", AtomType.Error);
 			else if (strValue.Length > 0 && DataType == "int" && !long.TryParse(strValue, out long l))
 				strError = RowsetDef.Application.GetAtomText("errInvalidNumber", AtomType.Error);
@@ -396,11 +399,10 @@ namespace RepPP
 			while (FetchLinesFromDb(cursor, false, true) == (int)ErrorCode.KO_OK) { }
 		}
 
-		/// <summary>Fetches the next lines of the cursor (50 at most); KO_EOF when the cursor is done.</summary>
+		/// <summary>Fetches the next line of the cursor; KO_EOF when the cursor is done.</summary>
 		public int FetchLinesFromDb(SqlCursor cursor, bool bClear, bool bNotify)
 		{
 			int[] map = null;
-			for (int n = 0; n < 50; n++)
 			{
 				RetCode ret = cursor.Fetch();
 				if (ret == FetchStatus.EOF) return (int)ErrorCode.KO_EOF;
@@ -420,7 +422,8 @@ namespace RepPP
 				line.Orig = (string[])line.Values.Clone();
 				m_lines.Add(line);
 				if (bNotify) RowsetDef.Application.RaiseDbAfterReadLine(this, m_lines.Count - 1);
-				m_lines[m_lines.Count - 1].Orig = (string[])line.Values.Clone();
+				line.Orig = (string[])line.Values.Clone();
+				line.State = LineState.Unchanged;
 			}
 			return (int)ErrorCode.KO_OK;
 		}
