@@ -7,6 +7,7 @@ using System.Linq;
 namespace RepPP
 {
 	public enum MergeTypeWithSort { eResetCodeDescSortCodeDesc }
+	public enum ChoiceCodeValueIndex { eChoiceCodeValueIsDesc, eChoiceCodeValueIsCode }
 
 	public class ChoiceList
 	{
@@ -65,6 +66,12 @@ namespace RepPP
 		{
 			m_items.RemoveAll(c => other.FindCode(c.Code) >= 0);
 			m_items.Sort((a, b) => string.CompareOrdinal(a.Code, b.Code));
+		}
+
+		/// <summary>Lets the user pick one choice; its code, or empty on cancel.</summary>
+		public string Popup(string strDefault, string strTitle, ChoiceCodeValueIndex eIndex)
+		{
+			return Toolkit.Window.frmChoicePopup.Pick(this, strDefault, strTitle);
 		}
 
 		internal IEnumerable<string> Descriptions { get { return m_items.Select(c => c.Desc); } }

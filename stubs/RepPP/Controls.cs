@@ -90,7 +90,7 @@ namespace RepPP
 				case CtlType.ctlAutoComplCombo:
 					ComboBox cb = new ComboBox();
 					cb.DropDownStyle = m_eType == CtlType.ctlAutoComplCombo ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
-					cb.SelectedIndexChanged += (s, e) => OnUserChange();
+					cb.SelectedIndexChanged += (s, e) => { OnUserChange(); if (SelectedIndexChanged != null && !m_bUpdating) SelectedIndexChanged(this, e); };
 					cb.DropDown += (s, e) => { if (FieldDef != null) FillItems(cb, FieldDef.ChoiceList); };
 					cb.TextChanged += (s, e) => { if (cb.DropDownStyle == ComboBoxStyle.DropDown) OnUserChange(); };
 					m_ctl = cb;
@@ -149,6 +149,7 @@ namespace RepPP
 				string strValue = def.Value;
 				Rowset rs = def.RowsetDef.ActiveRowset;
 				m_ctl.Enabled = rs != null && rs.CurrentLine >= 0 && !def.IsReadOnly;
+				if (BindVisible) Visible = def.IsVisible;
 				if (m_ctl is ComboBox)
 				{
 					ComboBox cb = (ComboBox)m_ctl;
@@ -206,7 +207,14 @@ namespace RepPP
 		}
 
 		public event EventHandler ValueChanged;
-		protected virtual void OnValueChanged() { if (ValueChanged != null) ValueChanged(this, EventArgs.Empty); }
+		public event EventHandler CheckedChanged;
+		public event EventHandler SelectedIndexChanged;
+		protected virtual void OnValueChanged()
+		{
+			if (ValueChanged != null) ValueChanged(this, EventArgs.Empty);
+			if (CheckedChanged != null) CheckedChanged(this, EventArgs.Empty);
+			OnTextChanged(EventArgs.Empty);
+		}
 
 		/// <summary>Sets the text of the editor as if typed.</summary>
 		public override string Text { get { return m_ctl.Text; } set { if (m_ctl != null) m_ctl.Text = value; } }
@@ -215,6 +223,7 @@ namespace RepPP
 	/// <summary>The prompt of a field (or the text of an atom).</summary>
 	public class RepPPStat : Label
 	{
+		public bool BindVisible { get; set; }
 		public string RowsetName { get; set; }
 		public string FieldName { get; set; }
 		public string AtomName { get; set; }
@@ -235,30 +244,39 @@ namespace RepPP
 		}
 	}
 
-	/// <summary>The full name of a field: rowset def name and field name.</summary>
-	public class FldFullName
-	{
-		public readonly string RowsetName, FieldName;
-		public FldFullName(string strRowsetName, string strFieldName) { RowsetName = strRowsetName; FieldName = strFieldName; }
-	}
 }
 
 namespace RepPP.Toolkit
 {
-	public class FldFullName : RepPP.FldFullName
+	/// <summary>The full name of a field: rowset def name and field name; a change rebinds the control that owns it.</summary>
+	public class FldFullName
 	{
-		public FldFullName(string strRowsetName, string strFieldName) : base(strRowsetName, strFieldName) { }
+		private string m_strRowsetName, m_strFieldName;
+		internal Action<FldFullName> Changed;
+		public FldFullName(string strRowsetName, string strFieldName) { m_strRowsetName = strRowsetName; m_strFieldName = strFieldName; }
+		public string RowsetName { get { return m_strRowsetName; } set { m_strRowsetName = value; if (Changed != null) Changed(this); } }
+		public string FieldName { get { return m_strFieldName; } set { m_strFieldName = value; if (Changed != null) Changed(this); } }
+	}
+}
+
+namespace RepPP.Toolkit.FldControlUtil
+{
+	public interface IFldControl
+	{
+		RepPP.Toolkit.FldFullName FieldFullName { get; }
 	}
 }
 
 namespace RepPP.Toolkit.Window
 {
 	/// <summary>The prompt of a field.</summary>
-	public class FldLabel : RepPPStat
+	public class FldLabel : RepPPStat, RepPP.Toolkit.FldControlUtil.IFldControl
 	{
+		private RepPP.Toolkit.FldFullName m_name;
 		public RepPP.Toolkit.FldFullName FieldFullName
 		{
-			set { RowsetName = value.RowsetName; FieldName = value.FieldName; }
+			get { return m_name; }
+			set { m_name = value; value.Changed = n => { RowsetName = n.RowsetName; FieldName = n.FieldName; }; value.Changed(value); }
 		}
 	}
 
@@ -283,12 +301,22 @@ namespace RepPP.Toolkit.Window
 	}
 
 	/// <summary>A date field edited with a date picker.</summary>
-	public class FldDateTimePicker : RepPPField
+	public class FldDateTimePicker : RepPPField, RepPP.Toolkit.FldControlUtil.IFldControl
 	{
+		private RepPP.Toolkit.FldFullName m_name;
 		public FldDateTimePicker() { ControlType = CtlType.DateTime; }
+		private DateTimePicker Picker { get { return (DateTimePicker)InnerControl; } }
+		public string CustomFormat { get { return Picker.CustomFormat; } set { Picker.CustomFormat = value; } }
+		public DateTimePickerFormat Format { get { return Picker.Format; } set { Picker.Format = value; } }
+		public bool ShowCheckBox { get { return Picker.ShowCheckBox; } set { Picker.ShowCheckBox = value; } }
+		public DateTime MaxDate { get { return Picker.MaxDate; } set { Picker.MaxDate = value; } }
+		public DateTime MinDate { get { return Picker.MinDate; } set { Picker.MinDate = value; } }
+		public DateTime Value { get { return Picker.Value; } set { Picker.Value = value; } }
+		public bool IsNull { get; set; }
 		public RepPP.Toolkit.FldFullName FieldFullName
 		{
-			set { RowsetName = value.RowsetName; FieldName = value.FieldName; }
+			get { return m_name; }
+			set { m_name = value; value.Changed = n => { RowsetName = n.RowsetName; FieldName = n.FieldName; }; value.Changed(value); }
 		}
 	}
 }

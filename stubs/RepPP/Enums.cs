@@ -4,7 +4,7 @@ using System;
 
 namespace RepPP
 {
-	public enum AtomType { None, Atom, Message, Msg, Error, Text, Title, Control, atSql, atStaticText, eDbAtomTitle }
+	public enum AtomType { None, Atom, Message, Msg, Error, Text, Title, Control, atSql, atStaticText, eDbAtomTitle, eDbAtomMessage, rpLookup, rpMessage, rpDefault }
 	public enum LanguageCode { English = 0, French = 1 }
 	public enum ChoiceType { ctNormal, eChoiceSecEditorNodeType, eChoiceLanguage }
 	public enum FieldType { ftString = 0, ftInt = 1, ftDate = 2, ftBool = 3 }
@@ -15,14 +15,16 @@ namespace RepPP
 	public enum FetchStatus { SUCCESS = 0, FAILURE = 1, EOF = 2 }
 	public enum ErrorCode { KO_OK = 0, KO_Error = 1, KO_EOF = 2, KO_ReqRunning = 3 }
 	public enum ValRetStatus { SUCCESS = 0, FAILURE = 1 }
-	public enum ErrorLevel { Info, Warning, Error }
-	public enum ObjType { None, Rowset, Field }
+	public enum ErrorLevel { Info, Warning, Error, eDbErrorLevelError = Error }
+	public enum ObjType { None, eNone = None, Rowset, Field }
 	public enum EventState { VALID, INVALID }
 	public enum FldEvent { Changed, Validate }
-	public enum SetFieldOpt { None, OverwriteChols }
-	public enum RowsetType { rstNormal, rstBuffer, rstListView }
-	public enum CtlType { Edit, ctlEdit = Edit, ComboBox, ctlAutoComplCombo, ListBox, CheckBox, Static, DateTime }
-	public enum Placement { Bottom, Right, Left, Top }
+	public enum SetFieldOpt { None, OverwriteChols, eNoAskLostFocus }
+	public enum RowsetType { rstNormal, rpBrowse = rstNormal, rstBuffer, rstListView, Find }
+	public enum CtlType { Edit, ctlEdit = Edit, rpFld = Edit, ComboBox, ctlAutoComplCombo, ListBox, CheckBox, Static, rpLbl = Static, DateTime }
+	public enum CopyFieldOpt { ValuesOnly, rpCopyAll = ValuesOnly }
+	public enum sdToolbarCmd { eRecAppendOnSibling, eRecAddOnChild, eRecDeleteCurrentLn }
+	public enum Placement { Bottom, Right, Left, Top, rpMiddle }
 	public enum LineState
 	{
 		Unchanged = 0, lsUnchanged = 0, Read = 0,

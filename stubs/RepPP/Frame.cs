@@ -207,7 +207,12 @@ namespace RepPP.Framework.Window
 			Rowset root = m_tree == null ? null : m_tree.RootRowset;
 			if (root == null || root.CurrentLine < 0) return;
 			int iSrc = root.CurrentLine;
-			root.CopyLineFrom(root, iSrc);
+			Rowset copy = new Rowset(root.RowsetDef, null);
+			copy.AddBlankLine(false);
+			copy.SelectLine(0);
+			copy.CopyLineFrom(root, CopyFieldOpt.ValuesOnly, false, false);
+			root.AddBlankLine(true);
+			root.CopyLineFrom(copy, CopyFieldOpt.ValuesOnly, false, false);
 			root.RemoveLine(iSrc);
 			for (int i = 1; i < m_tree.Rowsets.Length; i++) m_tree.Rowsets[i].Empty();
 			root.SelectLine(root.LineCount - 1);

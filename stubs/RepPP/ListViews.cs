@@ -15,7 +15,7 @@ namespace RepPP.Toolkit.Window
 
 	public class ListViewBase : ListView
 	{
-		public enum SizeMethodE { EmptyCols, Content }
+		public enum SizeMethodE { EmptyCols, Content, No_Autosize, CalcColumnLength }
 		public class SetItemInfoEventArgs : EventArgs
 		{
 			public ListViewItem Item;
@@ -104,11 +104,32 @@ namespace RepPP.Toolkit.Window
 		}
 	}
 
+	/// <summary>A list that raises AfterSelect when an item is selected.</summary>
+	public class ListViewUIExt : ListViewBase
+	{
+		public class AfterSelectEventArgs : EventArgs
+		{
+			public ListViewItem Item;
+			public AfterSelectEventArgs(ListViewItem item) { Item = item; }
+		}
+		public delegate void AfterSelectHandler(object sender, AfterSelectEventArgs e);
+		public event AfterSelectHandler AfterSelect;
+
+		protected override void OnSelectedIndexChanged(EventArgs e)
+		{
+			base.OnSelectedIndexChanged(e);
+			if (AfterSelect != null && SelectedItem != null) AfterSelect(this, new AfterSelectEventArgs(SelectedItem));
+		}
+	}
+
 	/// <summary>The lines of a rowset, one item each, in the columns of its def's visible fields.</summary>
-	public class ListViewRowset : ListViewBase
+	public class ListViewRowset : ListViewUIExt
 	{
 		private RowsetDef m_def;
 		public Rowset Rowset { get; set; }
+		/// <summary>A numeric field renumbered when lines move in (none here).</summary>
+		public FieldDef AutoRenumField { get; set; }
+		public int AutoRenumIncrement { get; set; }
 
 		/// <summary>The selected item's line becomes the rowset's current line.</summary>
 		protected override void OnSelectedIndexChanged(EventArgs e)
@@ -169,6 +190,17 @@ namespace RepPP.Toolkit.Window
 				}
 				if (bFirst) { item.Text = strText; bFirst = false; } else item.SubItems.Add(strText);
 			}
+		}
+
+		/// <summary>Adds the item of the rowset's current line at the position (-1: at the end).</summary>
+		public ListViewLineItem InsertItem(int iPos)
+		{
+			ListViewLineItem item = new ListViewLineItem("");
+			item.LineBookmark = Rowset.LineBookmark(Rowset.CurrentLine);
+			SetTexts(item, Rowset.CurrentLine);
+			if (iPos < 0 || iPos > Items.Count) Items.Add(item); else Items.Insert(iPos, item);
+			RaiseSetItemInfo(item);
+			return item;
 		}
 
 		/// <summary>Shows again the values of the rowset's lines in their items.</summary>

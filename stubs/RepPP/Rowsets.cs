@@ -14,6 +14,7 @@ namespace RepPP
 		private readonly List<RowsetDef> m_list = new List<RowsetDef>();
 		public int Count { get { return m_list.Count; } }
 		public void Add(RowsetDef def) { m_list.Add(def); }
+		internal void Remove(RowsetDef def) { m_list.Remove(def); }
 		public RowsetDef this[string strName] { get { return m_list.Find(d => string.Equals(d.Name, strName, StringComparison.OrdinalIgnoreCase)); } }
 		public RowsetDef Find(string strName) { return this[strName]; }
 		public IEnumerator<RowsetDef> GetEnumerator() { return m_list.GetEnumerator(); }
@@ -70,6 +71,9 @@ namespace RepPP
 			if (m_saved.Count > 0) m_active = m_saved.Pop();
 			if (bRefresh) RaiseDisplayChanged();
 		}
+
+		/// <summary>Forgets a definition made by Clone.</summary>
+		public void Dispose() { Application.RowsetDefs.Remove(this); }
 
 		/// <summary>A copy of this definition under another name, registered in the application.</summary>
 		public RowsetDef Clone(string strName, string strTableName, bool bWithRowsets)
@@ -129,7 +133,9 @@ namespace RepPP
 		public string DataType;
 		public bool IsPrimaryKey;
 		public bool IsRequired;
-		public bool IsVisible;
+		private bool m_bVisible;
+		/// <summary>Shown in lists; a bound control with BindVisible follows it.</summary>
+		public bool IsVisible { get { return m_bVisible; } set { m_bVisible = value; RowsetDef.RaiseDisplayChanged(); } }
 		public bool IsReadOnly;
 		/// <summary>A key part that may stay empty (an assignment's optional context).</summary>
 		public bool IsEmptyKeyAllowed;
@@ -148,7 +154,7 @@ namespace RepPP
 			DataType = e.HasAttribute("type") ? e.GetAttribute("type") : "string";
 			IsPrimaryKey = e.GetAttribute("pk") == "1";
 			IsRequired = e.GetAttribute("req") == "1";
-			IsVisible = e.GetAttribute("vis") != "0";
+			m_bVisible = e.GetAttribute("vis") != "0";
 			IsReadOnly = e.GetAttribute("ro") == "1";
 			IsEmptyKeyAllowed = e.GetAttribute("empty") == "1";
 			Prompt = e.HasAttribute("prompt") ? e.GetAttribute("prompt") : Name;
@@ -161,7 +167,7 @@ namespace RepPP
 		{
 			RowsetDef = def;
 			Name = src.Name; ColName = src.ColName; TableName = def.TableName; DataType = src.DataType;
-			IsPrimaryKey = src.IsPrimaryKey; IsRequired = src.IsRequired; IsVisible = src.IsVisible; IsReadOnly = src.IsReadOnly; IsEmptyKeyAllowed = src.IsEmptyKeyAllowed;
+			IsPrimaryKey = src.IsPrimaryKey; IsRequired = src.IsRequired; m_bVisible = src.IsVisible; IsReadOnly = src.IsReadOnly; IsEmptyKeyAllowed = src.IsEmptyKeyAllowed;
 			Prompt = src.Prompt; Length = src.Length; ChoiceAtom = src.ChoiceAtom; DefaultValue = src.DefaultValue;
 		}
 
@@ -169,6 +175,8 @@ namespace RepPP
 
 		internal int Index { get { return RowsetDef.FieldDefs.IndexOf(this); } }
 		public bool IsSelectable { get { return !IsReadOnly; } }
+		public bool IsNull { get { return Value == ""; } }
+		public int? ValueAsInt { get { int i; return int.TryParse(Value, out i) ? i : (int?)null; } }
 		public bool HasChoiceList { get { return !string.IsNullOrEmpty(ChoiceAtom); } }
 
 		public ChoiceList ChoiceList
@@ -243,9 +251,11 @@ namespace RepPP
 		public int Count { get { return m_list.Count; } }
 		public Rowset this[int i] { get { return m_list[i]; } }
 		public Rowset Create() { return Create(RowsetType.rstNormal); }
+		/// <summary>A new rowset; a buffer (rstBuffer, Find) starts with one blank line.</summary>
 		public Rowset Create(RowsetType eType)
 		{
 			Rowset rs = new Rowset(m_def, null);
+			if (eType == RowsetType.rstBuffer || eType == RowsetType.Find) { rs.AddBlankLine(false); rs.SelectLine(0, false, false); rs.LineState = LineState.Blank; }
 			m_list.Add(rs);
 			if (m_def.ActiveRowset == null) rs.Select();
 			return rs;
@@ -313,13 +323,16 @@ namespace RepPP
 			return m_lines.Count - 1;
 		}
 
-		/// <summary>Adds a copy of a line of another rowset of the same def, as a new line.</summary>
-		public int CopyLineFrom(Rowset src, int iLine)
+		/// <summary>Copies the values of the source's current line into the current line, field by field name.</summary>
+		public void CopyLineFrom(Rowset src, CopyFieldOpt eOpt, bool bRefresh, bool bNotify)
 		{
-			int i = AddBlankLine(true);
-			m_lines[i].Values = (string[])src.m_lines[iLine].Values.Clone();
+			if (m_iCurrent < 0 || src.CurrentLine < 0) return;
+			foreach (FieldDef f in RowsetDef.FieldDefs)
+			{
+				FieldDef fSrc = src.RowsetDef.FieldDefs[f.Name];
+				if (fSrc != null) SetValue(m_iCurrent, f.Index, src.GetValue(src.CurrentLine, fSrc.Index));
+			}
 			RowsetDef.RaiseDisplayChanged();
-			return i;
 		}
 
 		/// <summary>Deletes the current line: a new line goes at once, another is marked deleted until the write.</summary>
@@ -335,6 +348,12 @@ namespace RepPP
 			RowsetDef.RaiseDisplayChanged();
 		}
 
+		private readonly Stack<int> m_savedPos = new Stack<int>();
+		public void SaveLinePos() { m_savedPos.Push(m_iCurrent); }
+		public void RestoreLinePos(bool bRefresh) { if (m_savedPos.Count > 0) SelectLine(m_savedPos.Pop(), bRefresh, false); }
+		public int AddBlankLine() { return AddBlankLine(true); }
+		/// <summary>Removes the current line at once (never written).</summary>
+		public void RemoveLine() { if (m_iCurrent >= 0) RemoveLine(m_iCurrent); }
 		public void RemoveLine(int iLine) { m_lines.RemoveAt(iLine); if (m_iCurrent >= m_lines.Count) m_iCurrent = m_lines.Count - 1; }
 
 		public LineState LineState
