@@ -86,8 +86,8 @@ namespace Security.Tests
 				if (found.Visible) found.Close();
 			};
 			timer.Start();
-			open();
-			timer.Dispose();
+			try { open(); }
+			finally { timer.Dispose(); }
 			return found;
 		}
 

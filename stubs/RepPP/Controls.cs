@@ -77,13 +77,16 @@ namespace RepPP
 		{
 			if (m_fieldDef != null) m_fieldDef.RowsetDef.DisplayChanged -= OnDisplayChanged;
 			m_fieldDef = null;
+			if (m_eType == CtlType.ComboBox || m_eType == CtlType.ListBox) BuildControl();
 			RefreshDisplay();
 		}
 
 		private void BuildControl()
 		{
 			if (m_ctl != null) { Controls.Remove(m_ctl); m_ctl.Dispose(); }
-			switch (m_eType)
+			CtlType eType = m_eType;
+			if ((eType == CtlType.ComboBox || eType == CtlType.ListBox) && FieldDef != null && !FieldDef.HasChoiceList) eType = CtlType.Edit;
+			switch (eType)
 			{
 				case CtlType.ComboBox:
 				case CtlType.ListBox:
@@ -92,6 +95,7 @@ namespace RepPP
 					cb.DropDownStyle = m_eType == CtlType.ctlAutoComplCombo ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
 					cb.SelectedIndexChanged += (s, e) => { OnUserChange(); if (SelectedIndexChanged != null && !m_bUpdating) SelectedIndexChanged(this, e); };
 					cb.DropDown += (s, e) => { if (FieldDef != null) FillItems(cb, FieldDef.ChoiceList); };
+					cb.KeyPress += OnKeyPress;
 					cb.TextChanged += (s, e) => { if (cb.DropDownStyle == ComboBoxStyle.DropDown) OnUserChange(); };
 					m_ctl = cb;
 					break;
@@ -156,6 +160,7 @@ namespace RepPP
 					ChoiceList list = def.ChoiceList;
 					FillItems(cb, list);
 					int i = list.FindCode(strValue);
+					if (i < 0 && strValue != "" && cb.DropDownStyle != ComboBoxStyle.DropDown) i = cb.Items.Add(strValue);
 					if (i >= 0) cb.SelectedIndex = i;
 					else if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = strValue;
 					else cb.SelectedIndex = -1;

@@ -63,6 +63,22 @@ namespace RepPP
 			RaiseDisplayChanged();
 		}
 
+		/// <summary>Reads again the lookup fields whose SELECT names the changed field.</summary>
+		internal void RefreshLookups(FieldDef changed)
+		{
+			foreach (FieldDef f in FieldDefs)
+			{
+				if (string.IsNullOrEmpty(f.LookupAtom)) continue;
+				string strSql = Application.GetAtomText(f.LookupAtom, AtomType.atSql);
+				if (strSql.IndexOf(":" + Name + "." + changed.Name, StringComparison.OrdinalIgnoreCase) < 0) continue;
+				SqlCursor cursor;
+				string strValue = "";
+				if (Application.DataConnection.Execute(strSql, out cursor) == SqlCallStatus.SUCCESS)
+					using (cursor) if (cursor.Fetch() == FetchStatus.SUCCESS) strValue = cursor.GetColumnValue(0);
+				m_active.SetValue(m_active.CurrentLine, f.Index, strValue);
+			}
+		}
+
 		internal void RaiseDisplayChanged() { if (DisplayChanged != null) DisplayChanged(this, EventArgs.Empty); }
 
 		public void SaveActiveRowset() { m_saved.Push(m_active); }
@@ -143,6 +159,8 @@ namespace RepPP
 		public int Length;
 		public string ChoiceAtom;
 		public string DefaultValue;
+		/// <summary>An atom whose SELECT gives this (read-only) field's value from the fields it names (:DEF.FIELD).</summary>
+		public string LookupAtom;
 		private ChoiceList m_choiceList;
 
 		internal FieldDef(RowsetDef def, XmlElement e)
@@ -161,6 +179,7 @@ namespace RepPP
 			Length = e.HasAttribute("len") ? int.Parse(e.GetAttribute("len")) : 20;
 			ChoiceAtom = e.GetAttribute("choice");
 			DefaultValue = e.GetAttribute("default");
+			LookupAtom = e.GetAttribute("lookup");
 		}
 
 		private FieldDef(RowsetDef def, FieldDef src)
@@ -218,8 +237,11 @@ namespace RepPP
 			Rowset rs = RowsetDef.ActiveRowset;
 			if (rs == null) return;
 			if (rs.CurrentLine < 0) rs.AddBlankLine(true);
-			if (rs.SetValue(rs.CurrentLine, Index, strValue ?? "") && bNotify)
-				RowsetDef.Application.RaiseFldChange(new FieldGenEventArgs(this, FldEvent.Changed));
+			if (rs.SetValue(rs.CurrentLine, Index, strValue ?? ""))
+			{
+				RowsetDef.RefreshLookups(this);
+				if (bNotify) RowsetDef.Application.RaiseFldChange(new FieldGenEventArgs(this, FldEvent.Changed));
+			}
 			RowsetDef.RaiseDisplayChanged();
 		}
 
@@ -365,13 +387,13 @@ namespace RepPP
 		public LineState ThisLineState(int iLine) { return m_lines[iLine].State; }
 		public IntPtr LineBookmark(int iLine) { return iLine >= 0 && iLine < m_lines.Count ? m_lines[iLine].Bookmark : IntPtr.Zero; }
 		public int LineFromBookmark(IntPtr bookmark) { return m_lines.FindIndex(l => l.Bookmark == bookmark); }
-		public bool IsModified { get { return m_lines.Any(l => l.State != LineState.Unchanged); } }
+		public bool IsModified { get { return m_lines.Any(l => l.State == LineState.lsNewLine || l.State == LineState.Changed || l.State == LineState.Deleted); } }
 
 		/// <summary>Selects the first line whose field holds the value; 0 when found.</summary>
 		public int FindValue(bool bFromCurrent, string strField, string strValue)
 		{
 			int iField = RowsetDef.FieldDefs[strField].Index;
-			int i = m_lines.FindIndex(bFromCurrent && m_iCurrent >= 0 ? m_iCurrent : 0, l => l.Values[iField] == strValue && l.State != LineState.Deleted);
+			int i = m_lines.FindIndex(bFromCurrent && m_iCurrent >= 0 ? m_iCurrent : 0, l => l.Values[iField] == strValue);
 			if (i < 0) return (int)ErrorCode.KO_Error;
 			SelectLine(i);
 			return (int)ErrorCode.KO_OK;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Drawing;
 using System.Windows.Forms;
 using RepPP;
@@ -92,6 +93,61 @@ namespace seltaLia
 			Controls.Add(fldField);
 			m_iNextTop += 26;
 			return fldField;
+		}
+
+		/// <summary>
+		/// Adds a control below the previous ones.
+		/// </summary>
+		protected void AddControl(Control ctl)
+		{
+			ctl.Location = new Point(8, m_iNextTop);
+			Controls.Add(ctl);
+			m_iNextTop += ctl.Height + 6;
+		}
+
+		/// <summary>
+		/// Fills an item picker: the chosen lines, and the available ones (read again) less those chosen.
+		/// </summary>
+		/// <param name="picker">Item picker.</param>
+		/// <param name="rsTreeAvailable">Rowset tree of all the items.</param>
+		/// <param name="rowsetSelected">Rowset of the chosen items.</param>
+		/// <param name="strPKFieldName">Field that identifies an item.</param>
+		protected void FillPicker(ctlItemPicker picker, RowsetTree rsTreeAvailable, Rowset rowsetSelected, string strPKFieldName)
+		{
+			rsTreeAvailable.ReadFromDb();
+			ArrayList arrChosen = new ArrayList();
+			for (int i = 0; i < rowsetSelected.LineCount; i++)
+			{
+				string strKey = rowsetSelected.Fields[strPKFieldName].GetValue(i, false);
+				if (!arrChosen.Contains(strKey))
+				{
+					arrChosen.Add(strKey);
+				}
+			}
+			new SCSecurityRelationManagement(m_app).FilterRowsetFromArray(rsTreeAvailable.RootRowset, arrChosen, strPKFieldName, false, true);
+			picker.InitPicker(rsTreeAvailable.RootRowset, rowsetSelected, strPKFieldName);
+			picker.AllowDoubleClickMoveItem = true;
+			picker.HideControls(false);
+			RowsetTree.RootRowset.Select();
+		}
+
+		/// <summary>
+		/// Creates the rowset trees of all the users, groups, functions, roles, entries, programs and program groups
+		/// and keeps the one asked for.
+		/// </summary>
+		/// <param name="iTree">0 users, 1 groups, 2 functions, 3 roles, 4 entries, 5 programs, 6 program groups.</param>
+		protected RowsetTree CreateAllRowRowsetTree(int iTree)
+		{
+			RowsetTree[] arrTrees = new RowsetTree[7];
+			SCUtil.CreateAllRowRowsetTree(m_app, ref arrTrees[0], ref arrTrees[1], ref arrTrees[2], ref arrTrees[3], ref arrTrees[4], ref arrTrees[5], ref arrTrees[6]);
+			for (int i = 0; i < arrTrees.Length; i++)
+			{
+				if (i != iTree && arrTrees[i] != null)
+				{
+					arrTrees[i].Dispose();
+				}
+			}
+			return arrTrees[iTree];
 		}
 
 		/// <summary>

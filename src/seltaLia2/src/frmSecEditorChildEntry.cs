@@ -15,7 +15,7 @@ namespace seltaLia
 		private RepPPField fldENTRYID;
 		private RepPPField fldENTRYDESC;
 		private RepPPField fldDATATYPE;
-		private RepPPField fldDEFAULTVAL;
+		private ctlValueType ctlDefaultVal;
 		#endregion
 
 		/// <summary>
@@ -34,7 +34,38 @@ namespace seltaLia
 			fldENTRYID = AddField("ENTRYID");
 			fldENTRYDESC = AddField("ENTRYDESC");
 			fldDATATYPE = AddField("DATATYPE");
-			fldDEFAULTVAL = AddField("DEFAULTVAL");
+			ctlDefaultVal = new ctlValueType();
+			ctlDefaultVal.Name = "ctlDefaultVal";
+			AddControl(ctlDefaultVal);
+			m_app.FldChange += new FldChangeEventHandler(OnFldChange);
+		}
+
+		/// <summary>
+		/// The default value is edited by the control of the entry's data type.
+		/// </summary>
+		protected override void OnDataRead()
+		{
+			FieldDef fldDefaultVal = RowsetTree.RootRowset.RowsetDef.FieldDefs["DEFAULTVAL"];
+			ctlDefaultVal.BindValueFields(fldDefaultVal, fldDefaultVal.Prompt);
+			ctlDefaultVal.SetValue(fldDATATYPE.FieldDef.Value);
+			RowsetTree.RootRowset.Select();
+		}
+
+		private void OnFldChange(object sender, FieldGenEventArgs e)
+		{
+			if (e.FieldDef == fldDATATYPE.FieldDef)
+			{
+				OnDataRead();
+			}
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				m_app.FldChange -= new FldChangeEventHandler(OnFldChange);
+			}
+			base.Dispose(disposing);
 		}
 	}
 }

@@ -13,6 +13,8 @@ namespace seltaLia
 		#region Members
 		private RepPPField fldPRGGRPID;
 		private RepPPField fldPRGGRPDESC;
+		private ctlItemPicker ctlPrograms;
+		private RowsetTree m_rsTreeAllProg;
 		#endregion
 
 		/// <summary>
@@ -29,6 +31,28 @@ namespace seltaLia
 		{
 			fldPRGGRPID = AddField("PRGGRPID");
 			fldPRGGRPDESC = AddField("PRGGRPDESC");
+			ctlPrograms = new ctlItemPicker();
+			ctlPrograms.Name = "ctlPrograms";
+			AddControl(ctlPrograms);
+			m_rsTreeAllProg = CreateAllRowRowsetTree(5);
+		}
+
+		/// <summary>
+		/// The group's programs and the other programs in the picker.
+		/// </summary>
+		protected override void OnDataRead()
+		{
+			FillPicker(ctlPrograms, m_rsTreeAllProg, RowsetTree.Rowsets[1], "PRGID");
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && m_rsTreeAllProg != null)
+			{
+				m_rsTreeAllProg.Dispose();
+				m_rsTreeAllProg = null;
+			}
+			base.Dispose(disposing);
 		}
 	}
 }

@@ -14,6 +14,8 @@ namespace seltaLia
 		private RepPPField fldROLEID;
 		private RepPPField fldROLECAT;
 		private RepPPField fldROLEDESC;
+		private ctlItemPicker ctlFunctions;
+		private RowsetTree m_rsTreeAllFunction;
 		#endregion
 
 		/// <summary>
@@ -31,6 +33,28 @@ namespace seltaLia
 			fldROLEID = AddField("ROLEID");
 			fldROLECAT = AddField("ROLECAT");
 			fldROLEDESC = AddField("ROLEDESC");
+			ctlFunctions = new ctlItemPicker();
+			ctlFunctions.Name = "ctlFunctions";
+			AddControl(ctlFunctions);
+			m_rsTreeAllFunction = CreateAllRowRowsetTree(2);
+		}
+
+		/// <summary>
+		/// The role's functions and the other functions in the picker.
+		/// </summary>
+		protected override void OnDataRead()
+		{
+			FillPicker(ctlFunctions, m_rsTreeAllFunction, RowsetTree.Rowsets[1], "FUNCID");
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && m_rsTreeAllFunction != null)
+			{
+				m_rsTreeAllFunction.Dispose();
+				m_rsTreeAllFunction = null;
+			}
+			base.Dispose(disposing);
 		}
 	}
 }

@@ -1,0 +1,171 @@
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using RepPP;
+using seltaLia;
+using Xunit;
+using Application = System.Windows.Forms.Application;
+
+namespace Security.Tests
+{
+	/// <summary>Functions (key dialog, typed value), entries' typed default value, roles' functions, program groups' programs.</summary>
+	public class FunctionRoleTests
+	{
+		private static readonly string[] Seed = {
+			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E1', 1, 'F')",
+			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E2', 2, '5')",
+			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E3', 3, 'x')",
+			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E4', 4, '2020-01-01')",
+			"INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID, ENTRYSYSTID, ENTRYID, FUNCVALUE) VALUES ('PROTEC', 'F1', 'PROTEC', 'E1', 'T')",
+			"INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID, ENTRYSYSTID, ENTRYID) VALUES ('PROTEC', 'F2', 'PROTEC', 'E2')",
+			"INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID, ENTRYSYSTID, ENTRYID) VALUES ('PROTEC', 'F3', 'PROTEC', 'E3')",
+			"INSERT INTO PROTROLE (ROLEID) VALUES ('R1')", "INSERT INTO PROTPRGGROUP (PRGGRPID) VALUES ('G1')",
+			"INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P1')", "INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P2')" };
+
+		private static T Member<T>(object o, string strName)
+		{
+			for (System.Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
+				if (f != null) return (T)f.GetValue(o);
+			}
+			return default(T);
+		}
+
+		private static void Card(Console c, string strItem) { c.Editor.MainBar.Bars["barCard"].Items[strItem].RaiseClick(); Application.DoEvents(); }
+
+		private static RepPPField Fld(Form frm, string strName) { return (RepPPField)frm.Controls.Find(strName, true)[0]; }
+
+		private static bool KeyAccepted(RepPPField fld, char c)
+		{
+			KeyPressEventArgs e = new KeyPressEventArgs(c);
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fld.InnerControl, new object[] { e });
+			return !e.Handled;
+		}
+
+		[Fact]
+		public void NewFunctionTakesItsKeyFromTheDialogAndTheDefaultOfItsEntry()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Functions");
+				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				{
+					Assert.False(KeyAccepted(Fld(dlg, "fldFUNCID"), '#'));
+					Assert.True(KeyAccepted(Fld(dlg, "fldFUNCID"), 'A'));
+					Fld(dlg, "fldAPPSYSTNAME").FieldDef.Value = "PROTEC";
+					Fld(dlg, "fldFUNCID").FieldDef.Value = "F9";
+					c.App.RowsetDefs["P_TVFUNCTION"].FieldDefs["FUNCVALUE"].Value = "abc";
+					Fld(dlg, "fldENTRYSYSTID").FieldDef.Value = "PROTEC";
+					Fld(dlg, "fldENTRYID").FieldDef.Value = "E2";
+					dlg.AcceptButton.PerformClick();
+				});
+				Card(c, "ItemSave");
+				Assert.Equal("F9|5", c.Sql("SELECT FUNCNAME || '|' || FUNCVALUE FROM PROTFUNCTION WHERE FUNCID = 'F9'"));
+			}
+		}
+
+		[Fact]
+		public void AnExistingKeyIsRefusedAndCancelCreatesNothing()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Functions");
+				Form message = null;
+				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				{
+					Fld(dlg, "fldAPPSYSTNAME").FieldDef.Value = "PROTEC";
+					Fld(dlg, "fldFUNCID").FieldDef.Value = "F1";
+					Fld(dlg, "fldENTRYSYSTID").FieldDef.Value = "PROTEC";
+					Fld(dlg, "fldENTRYID").FieldDef.Value = "E1";
+					message = c.Modal(() => dlg.AcceptButton.PerformClick());
+					Assert.True(dlg.Visible);
+				});
+				Assert.Contains("This key already exists", message.Controls.Cast<Control>().Select(ctl => ctl.Text).Concat(new[] { message.Text, Member<string>(message, "msgbox_text") ?? "" }).Aggregate((a, b) => a + b));
+				Assert.Equal(0, c.Current.RowsetTree.RootRowset.LineCount);
+				Assert.Equal("3", c.Sql("SELECT COUNT(*) FROM PROTFUNCTION"));
+			}
+		}
+
+		[Fact]
+		public void ValueThatDoesNotFitTheDataTypeIsReplacedByTheEntryDefault()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Functions");
+				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				{
+					FieldDef value = c.App.RowsetDefs["P_TVFUNCTION"].FieldDefs["FUNCVALUE"];
+					Fld(dlg, "fldENTRYSYSTID").FieldDef.Value = "PROTEC";
+					foreach (var (strEntry, strValue, strExpected) in new[] { ("E1", "X", "F"), ("E1", "T", "T"), ("E2", "12", "12"), ("E4", "soon", "2020-01-01") })
+					{
+						value.Value = strValue;
+						Fld(dlg, "fldENTRYID").FieldDef.Value = "";
+						Fld(dlg, "fldENTRYID").FieldDef.Value = strEntry;
+						Assert.Equal(strExpected, value.Value);
+					}
+				});
+			}
+		}
+
+		[Fact]
+		public void TheValueControlFollowsTheDataTypeAndWritesTheField()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Entries");
+				string[] fronts = new string[4];
+				for (int i = 0; i < 4; i++)
+				{
+					c.SelectItem("PROTEC");
+					c.Editor.ListviewSB.SelectItem(i);
+					Application.DoEvents();
+					ctlValueType ctl = (ctlValueType)c.Current.Controls.Find("ctlDefaultVal", true)[0];
+					fronts[i] = ctl.Controls.OfType<RepPPField>().First(f => f.FieldDef.IsVisible).FieldName;
+				}
+				Assert.Equal(new[] { "DEFAULTVAL_BOOL", "DEFAULTVAL_NUM", "DEFAULTVAL_CHAR", "DEFAULTVAL_DATE" }, fronts);
+				c.Editor.ListviewSB.SelectItem(1);
+				Application.DoEvents();
+				ctlValueType value = (ctlValueType)c.Current.Controls.Find("ctlDefaultVal", true)[0];
+				value.Controls.OfType<RepPPField>().First(f => f.FieldName == "DEFAULTVAL_NUM").InnerControl.Text = "42";
+				Assert.Equal("42", c.Field("ENTRYID") == "E2" ? c.App.RowsetDefs["P_TVENTRY"].FieldDefs["DEFAULTVAL"].Value : null);
+				Card(c, "ItemSave");
+				Assert.Equal("42", c.Sql("SELECT DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E2'"));
+			}
+		}
+
+		private static void MoveAndSave(Console c, string strPicker, string[] arrAvailable, string strRowsTable, string strAllButton)
+		{
+			ctlItemPicker picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
+			foreach (ListViewItem item in picker.lvwAvailable.Items) item.Selected = arrAvailable.Contains(item.SubItems[1].Text);
+			Member<Button>(picker, "btnToSelected").PerformClick();
+			Card(c, "ItemSave");
+			Assert.Equal(arrAvailable.Length.ToString(), c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+			picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
+			Assert.Equal(arrAvailable.Length, picker.lvwSelected.Items.Count);
+			Member<Button>(picker, strAllButton).PerformClick();
+			Card(c, "ItemSave");
+			Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+		}
+
+		[Fact]
+		public void RoleFunctionsArePickedAndSaved()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Roles");
+				MoveAndSave(c, "ctlFunctions", new[] { "F1", "F3" }, "PROTROLEFUNC", "btnToAvailableAll");
+			}
+		}
+
+		[Fact]
+		public void ProgramGroupProgramsArePickedAndSaved()
+		{
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Program groups");
+				MoveAndSave(c, "ctlPrograms", new[] { "P1", "P2" }, "PROTPRGGRPPRG", "btnToAvailableAll");
+			}
+		}
+	}
+}
