@@ -594,7 +594,7 @@ namespace RepPP.Framework.Window.Ext
 		}
 
 		/// <summary>Fills the list again and selects the line of the key.</summary>
-		protected void RefreshList(string strKey)
+		public void RefreshList(string strKey)
 		{
 			if (CurrentNode != null) ((TreeViewListViewSBEditor)m_baseSBEditor).FillListViewV(CurrentNode, strKey);
 		}

@@ -295,6 +295,8 @@ namespace RepPP
 			public string[] Values;
 			public string[] Orig;
 			public LineState State;
+			/// <summary>Added since the last read or write: written by an INSERT.</summary>
+			public bool Inserted;
 			public IntPtr Bookmark;
 		}
 
@@ -305,6 +307,8 @@ namespace RepPP
 		private int m_iCurrent = -1;
 		private bool m_bDisposed;
 		public readonly Fields Fields;
+		/// <summary>In a rowset tree, the rowset of the parent node (its current line gives the link fields).</summary>
+		public Rowset Parent;
 
 		internal Rowset(RowsetDef def, RowsetTreeDefNode node)
 		{
@@ -337,8 +341,10 @@ namespace RepPP
 			{
 				Values = RowsetDef.FieldDefs.Select(f => f.DefaultValue ?? "").ToArray(),
 				State = LineState.lsNewLine,
+				Inserted = true,
 				Bookmark = new IntPtr(s_nextBookmark++)
 			};
+			if (Parent != null && Node != null) Node.CopyLink(Parent, line, this);
 			line.Orig = (string[])line.Values.Clone();
 			m_lines.Add(line);
 			if (bSelect) SelectLine(m_lines.Count - 1);
@@ -361,7 +367,7 @@ namespace RepPP
 		public void DeleteLine()
 		{
 			if (m_iCurrent < 0) return;
-			if (m_lines[m_iCurrent].State == LineState.lsNewLine)
+			if (m_lines[m_iCurrent].State == LineState.lsNewLine || m_lines[m_iCurrent].Inserted)
 			{
 				m_lines.RemoveAt(m_iCurrent);
 				if (m_iCurrent >= m_lines.Count) m_iCurrent = m_lines.Count - 1;
@@ -387,7 +393,7 @@ namespace RepPP
 		public LineState ThisLineState(int iLine) { return m_lines[iLine].State; }
 		public IntPtr LineBookmark(int iLine) { return iLine >= 0 && iLine < m_lines.Count ? m_lines[iLine].Bookmark : IntPtr.Zero; }
 		public int LineFromBookmark(IntPtr bookmark) { return m_lines.FindIndex(l => l.Bookmark == bookmark); }
-		public bool IsModified { get { return m_lines.Any(l => l.State == LineState.lsNewLine || l.State == LineState.Changed || l.State == LineState.Deleted); } }
+		public bool IsModified { get { return m_lines.Any(l => l.Inserted || l.State == LineState.Changed || l.State == LineState.Deleted); } }
 
 		/// <summary>Selects the first line whose field holds the value; 0 when found.</summary>
 		public int FindValue(bool bFromCurrent, string strField, string strValue)
@@ -406,7 +412,7 @@ namespace RepPP
 			Line line = m_lines[iLine];
 			if (line.Values[iField] == strValue) return false;
 			line.Values[iField] = strValue;
-			if (line.State == LineState.Unchanged) line.State = LineState.Changed;
+			if (line.State == LineState.Unchanged || line.State == LineState.lsNewLine) line.State = LineState.Changed;
 			return true;
 		}
 
@@ -414,7 +420,7 @@ namespace RepPP
 		public void ResetAllLines()
 		{
 			m_lines.RemoveAll(l => l.State == LineState.Deleted);
-			foreach (Line l in m_lines) { l.Orig = (string[])l.Values.Clone(); l.State = LineState.Unchanged; }
+			foreach (Line l in m_lines) { l.Orig = (string[])l.Values.Clone(); l.State = LineState.Unchanged; l.Inserted = false; }
 			if (m_iCurrent >= m_lines.Count) m_iCurrent = m_lines.Count - 1;
 		}
 
@@ -478,9 +484,10 @@ namespace RepPP
 			{
 				string strSql = null;
 				var parms = new Dictionary<string, string>();
+				if (line.State == LineState.Deleted && line.Inserted) continue;
 				if (line.State == LineState.Deleted)
 					strSql = "DELETE FROM " + RowsetDef.TableName + KeyWhere(line, parms);
-				else if (line.State == LineState.lsNewLine)
+				else if (line.Inserted)
 				{
 					if (parent != null && Node != null) Node.CopyLink(parent, line, this);
 					for (int i = 0; i < writable.Length; i++) parms["v" + i] = Nullable(writable[i], line.Values[writable[i].Index]);
@@ -684,6 +691,7 @@ namespace RepPP
 			for (int i = 0; i < Rowsets.Length; i++)
 			{
 				Rowsets[i] = new Rowset(def.Nodes[i].RowsetDef, def.Nodes[i]);
+				if (def.Nodes[i].ParentIndex >= 0) Rowsets[i].Parent = Rowsets[def.Nodes[i].ParentIndex];
 				def.Nodes[i].RowsetDef.Rowsets.Add(Rowsets[i]);
 			}
 		}

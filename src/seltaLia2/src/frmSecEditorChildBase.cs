@@ -114,7 +114,19 @@ namespace seltaLia
 		/// <param name="strPKFieldName">Field that identifies an item.</param>
 		protected void FillPicker(ctlItemPicker picker, RowsetTree rsTreeAvailable, Rowset rowsetSelected, string strPKFieldName)
 		{
+			FillPicker(picker, rsTreeAvailable, null, rowsetSelected, strPKFieldName);
+		}
+
+		/// <summary>
+		/// Fills an item picker whose available items are only those of the allowed list (null: all).
+		/// </summary>
+		protected void FillPicker(ctlItemPicker picker, RowsetTree rsTreeAvailable, ArrayList arrAllowed, Rowset rowsetSelected, string strPKFieldName)
+		{
 			rsTreeAvailable.ReadFromDb();
+			if (arrAllowed != null)
+			{
+				new SCSecurityRelationManagement(m_app).FilterRowsetFromArray(rsTreeAvailable.RootRowset, arrAllowed, strPKFieldName, true, true);
+			}
 			ArrayList arrChosen = new ArrayList();
 			for (int i = 0; i < rowsetSelected.LineCount; i++)
 			{
@@ -148,6 +160,39 @@ namespace seltaLia
 				}
 			}
 			return arrTrees[iTree];
+		}
+
+		/// <summary>
+		/// Adds the security assignments of the record (its child rowset) with the entries and roles to assign.
+		/// </summary>
+		protected ctlUserSecurityEntries AddSecurityEntries(Rowset rowsetAssignments, ref RowsetTree rsTreeAllEntry)
+		{
+			ctlUserSecurityEntries ctlEntries = new ctlUserSecurityEntries();
+			ctlEntries.Name = "ctlSecurityEntries";
+			ctlEntries.SelectEntryPromptText = m_app.GetAtomText("lblSelectEntry", AtomType.Text);
+			ctlEntries.ConfigHelper = m_frmEditor.ConfigHelper;
+			AddControl(ctlEntries);
+			rsTreeAllEntry = CreateAllRowRowsetTree(4);
+			return ctlEntries;
+		}
+
+		/// <summary>
+		/// Reads the entries and roles to assign and shows the record's assignments.
+		/// </summary>
+		protected void FillSecurityEntries(ctlUserSecurityEntries ctlEntries, RowsetTree rsTreeAllEntry, Rowset rowsetAssignments)
+		{
+			rsTreeAllEntry.ReadFromDb();
+			ctlEntries.SetData(m_app, rowsetAssignments, rsTreeAllEntry.RootRowset, m_frmEditor.imlTVSecurity16, 8, 4, "ENTRYID",
+				"SelectProgramChoiceList", "SelectPrgGroupChoiceList");
+			RowsetTree.RootRowset.Select();
+		}
+
+		/// <summary>
+		/// A duplicate assignment is refused before the save.
+		/// </summary>
+		protected bool SaveWithSecurityEntries(ctlUserSecurityEntries ctlEntries)
+		{
+			return ctlEntries.ValidSecurityEntries() && base.SaveV();
 		}
 
 		/// <summary>
