@@ -18,11 +18,22 @@ namespace Security.Tests
 		public readonly SCProtec Protec;
 		public readonly frmProtecEditor Editor;
 		public readonly RepPP.Application App;
-		public readonly List<string> Messages = new List<string>();
+		public List<string> Messages { get { return LastMessages; } }
 		/// <summary>The answer given to the next questions (Yes / No / Cancel).</summary>
-		public DialogResult Answer = DialogResult.OK;
+		public DialogResult Answer { set { NextAnswer = value; } }
 
 		public Console(params string[] seed)
+		{
+			App = OpenApp("ADMIN", seed);
+			SCProtec.EditorParamsStruct switches = new SCProtec.EditorParamsStruct();
+			switches.bShowCategory = true;
+			Protec = new SCProtec("ADMIN", "", "PROTEC", "PROTEC", "PROTEC", 0, true, false, switches);
+			Editor = frmProtecEditor.CurrentProtecEditor;
+			System.Windows.Forms.Application.DoEvents();
+		}
+
+		/// <summary>The application opened as the user on a new database seeded with the SQL (as a host opens it).</summary>
+		public static RepPP.Application OpenApp(string strUser, params string[] seed)
 		{
 			RepPP.Application.Reset();
 			string strDir = Path.Combine(Path.GetTempPath(), "ProtecTests");
@@ -33,16 +44,18 @@ namespace Security.Tests
 			File.Delete(Path.Combine(strDir, "Protec.ui.xml"));
 			RepPP.Application.DataFolder = strDir;
 			RepPP.Toolkit.Window.UIConfigurationHelper.FilePath = Path.Combine(strDir, "Protec.ui.xml");
-			Errors.Show = (strText, strTitle, buttons) => { Messages.Add(strText); return Answer; };
-			App = RepPP.Application.Create();
-			App.Init("PROTEC", "PROTEC", "PROTEC", "ADMIN", "", LanguageCode.English);
-			foreach (string strSql in seed) Assert.Equal(0, (int)App.DataConnection.Execute(strSql));
-			SCProtec.EditorParamsStruct switches = new SCProtec.EditorParamsStruct();
-			switches.bShowCategory = true;
-			Protec = new SCProtec("ADMIN", "", "PROTEC", "PROTEC", "PROTEC", 0, true, false, switches);
-			Editor = frmProtecEditor.CurrentProtecEditor;
-			System.Windows.Forms.Application.DoEvents();
+			Errors.Show = (strText, strTitle, buttons) => { LastMessages.Add(strText); return NextAnswer; };
+			LastMessages.Clear();
+			NextAnswer = DialogResult.OK;
+			RepPP.Application app = RepPP.Application.Create();
+			app.Init("PROTEC", "PROTEC", "PROTEC", strUser, "", LanguageCode.English);
+			foreach (string strSql in seed) Assert.Equal(0, (int)app.DataConnection.Execute(strSql));
+			return app;
 		}
+
+		/// <summary>The messages shown (Errors) since the application was opened, and the answer given to questions.</summary>
+		public static readonly List<string> LastMessages = new List<string>();
+		public static DialogResult NextAnswer;
 
 		public frmSBChildEditor Current { get { return Editor.SBEditor.CurrentEditor; } }
 
@@ -70,10 +83,13 @@ namespace Security.Tests
 
 		public string Field(string strField) { return ((RepPPField)Current.Controls.Find("fld" + strField, true)[0]).FieldDef.Value; }
 
-		public string Sql(string strSql) { return App.DataConnection.Execute(strSql, out SqlCursor c) == 0 && c.Fetch() == 0 ? c.GetColumnValue(0) : null; }
+		public string Sql(string strSql) { return Sql(App, strSql); }
+		public static string Sql(RepPP.Application app, string strSql) { return app.DataConnection.Execute(strSql, out SqlCursor c) == 0 && c.Fetch() == 0 ? c.GetColumnValue(0) : null; }
 
 		/// <summary>Runs an action that opens a modal dialog; the dialog is closed at once and returned.</summary>
-		public Form Modal(Action open, Action<Form> act = null)
+		public Form Modal(Action open, Action<Form> act = null) { return ModalForm(open, act); }
+
+		public static Form ModalForm(Action open, Action<Form> act = null)
 		{
 			Form found = null;
 			Timer timer = new Timer { Interval = 50 };
