@@ -59,6 +59,20 @@ namespace Security.Tests
 
 		public frmSBChildEditor Current { get { return Editor.SBEditor.CurrentEditor; } }
 
+		/// <summary>A field of the object or of one of its base classes, public or not.</summary>
+		public static T Member<T>(object o, string strName)
+		{
+			for (Type t = o.GetType(); t != null; t = t.BaseType)
+			{
+				System.Reflection.FieldInfo f = t.GetField(strName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
+				if (f != null) return (T)f.GetValue(o);
+			}
+			return default(T);
+		}
+
+		/// <summary>Clicks a button of the barCard toolbar.</summary>
+		public void Card(string strItem) { Editor.MainBar.Bars["barCard"].Items[strItem].RaiseClick(); System.Windows.Forms.Application.DoEvents(); }
+
 		public TreeNode Node(string strText)
 		{
 			return Editor.treeView.Nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(n.Nodes.Cast<TreeNode>())).First(n => n.Text == strText);

@@ -9,7 +9,6 @@ namespace Security.Tests
 	/// <summary>The child editors and New, Duplicate, Save, Delete, Undo.</summary>
 	public class EditorTests
 	{
-		private static void Card(Console c, string strItem) { c.Editor.MainBar.Bars["barCard"].Items[strItem].RaiseClick(); Application.DoEvents(); }
 
 		private static Console WithCompany() { return new Console("INSERT INTO PROTCOMPANY (COMPID, COMPNAME) VALUES ('C1', 'First')"); }
 
@@ -42,10 +41,10 @@ namespace Security.Tests
 			{
 				Assert.IsType<frmSecEditorChildEmpty>(c.Current);
 				Assert.Equal("Organizations", c.Current.Controls["lblTitle"].Text);
-				Card(c, "ItemNew");
+				c.Card("ItemNew");
 				c.Type("COMPID", "C9");
 				c.Type("COMPNAME", "Ninth");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("Ninth", c.Sql("SELECT COMPNAME FROM PROTCOMPANY WHERE COMPID = 'C9'"));
 				Assert.Equal(new[] { "C9" }, c.ListTexts);
 			}
@@ -57,7 +56,7 @@ namespace Security.Tests
 			using (Console c = WithCompany())
 			{
 				c.Type("COMPNAME", "Changed");
-				Card(c, "ItemUndo");
+				c.Card("ItemUndo");
 				Assert.Equal("First", c.Field("COMPNAME"));
 				Assert.Equal("First", c.Sql("SELECT COMPNAME FROM PROTCOMPANY"));
 			}
@@ -68,9 +67,9 @@ namespace Security.Tests
 		{
 			using (Console c = WithCompany())
 			{
-				Card(c, "ItemDup");
+				c.Card("ItemDup");
 				c.Type("COMPID", "C2");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("First", c.Sql("SELECT COMPNAME FROM PROTCOMPANY WHERE COMPID = 'C2'"));
 				Assert.Equal(new[] { "C1", "C2" }, c.ListTexts);
 				Assert.Equal("C2", c.Editor.ListviewSB.SelectedItem.Text);
@@ -82,7 +81,7 @@ namespace Security.Tests
 		{
 			using (Console c = WithCompany())
 			{
-				Card(c, "ItemDel");
+				c.Card("ItemDel");
 				Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM PROTCOMPANY"));
 				Assert.Empty(c.ListTexts);
 			}
@@ -93,9 +92,9 @@ namespace Security.Tests
 		{
 			using (Console c = new Console())
 			{
-				Card(c, "ItemNew");
+				c.Card("ItemNew");
 				c.Type("COMPID", "C3");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM PROTCOMPANY"));
 				Assert.Equal("Name - A value is required", c.Editor.StatusText);
 			}
@@ -113,7 +112,7 @@ namespace Security.Tests
 				menu.MenuItems[0].PerformClick();
 				c.Type("COMPID", "C4");
 				c.Type("COMPNAME", "Fourth");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal(new[] { "C4" }, c.ListTexts);
 			}
 		}

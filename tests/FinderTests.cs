@@ -21,10 +21,6 @@ namespace Security.Tests
 				"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNVAL) VALUES ('U2', 1, 'PROTEC', 'E1', 'F')");
 		}
 
-		private static T Member<T>(object o, string strName)
-		{
-			return (T)o.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-		}
 
 		private static frmAssignFinder Open(Console c)
 		{
@@ -37,14 +33,14 @@ namespace Security.Tests
 		/// <summary>Criterion 1 = user with the value, the others cleared; then Search and wait for the result.</summary>
 		private static ListView Search(frmAssignFinder finder, string strUser)
 		{
-			Rowset criterias = Member<Rowset>(finder, "m_rsCriterias");
+			Rowset criterias = Console.Member<Rowset>(finder, "m_rsCriterias");
 			criterias.Fields["Criteria1"].Value = "3";
 			criterias.Fields["CriteriaValue1"].Value = strUser;
 			for (int i = 2; i <= 4; i++) criterias.Fields["CriteriaValue" + i].Value = "";
-			Member<Button>(finder, "btnSearch").PerformClick();
-			while (Member<object>(finder, "m_threadWorker") != null) Application.DoEvents();
+			Console.Member<Button>(finder, "btnSearch").PerformClick();
+			while (Console.Member<object>(finder, "m_threadWorker") != null) Application.DoEvents();
 			Application.DoEvents();
-			return Member<ListView>(finder, "lvSearchRes");
+			return Console.Member<ListView>(finder, "lvSearchRes");
 		}
 
 		[Fact]
@@ -63,9 +59,9 @@ namespace Security.Tests
 			using (Console c = WithAssignments())
 			using (frmAssignFinder finder = Open(c))
 			{
-				Rowset criterias = Member<Rowset>(finder, "m_rsCriterias");
+				Rowset criterias = Console.Member<Rowset>(finder, "m_rsCriterias");
 				Assert.Equal(new[] { "4", "1", "0", "5" }, Enumerable.Range(1, 4).Select(i => criterias.Fields["Criteria" + i].Value).ToArray());
-				RepPPField value1 = Member<RepPPField>(finder, "fldCriteriaValue1");
+				RepPPField value1 = Console.Member<RepPPField>(finder, "fldCriteriaValue1");
 				Assert.Equal(CtlType.ctlAutoComplCombo, value1.ControlType);
 			}
 		}
@@ -78,12 +74,12 @@ namespace Security.Tests
 			{
 				ListView lv = Search(finder, "U1");
 				Assert.Equal(2, lv.Items.Count);
-				Assert.Equal("2 assignment(s) found", Member<ToolStripStatusLabel>(finder, "tsInfos").Text);
+				Assert.Equal("2 assignment(s) found", Console.Member<ToolStripStatusLabel>(finder, "tsInfos").Text);
 				Assert.Equal(new[] { "Entry", "Role" }, lv.Items.Cast<ListViewItem>().Select(i => i.ImageKey).OrderBy(k => k).ToArray());
 				Assert.Equal(3, Search(finder, "U%").Items.Count);
 				Assert.Empty(Search(finder, "NOBODY").Items);
-				Assert.False(Member<ToolStripMenuItem>(finder, "printToolStripMenuItem").Enabled);
-				Assert.False(Member<ToolStripMenuItem>(finder, "editAssignToolStripMenuItem").Enabled);
+				Assert.False(Console.Member<ToolStripMenuItem>(finder, "printToolStripMenuItem").Enabled);
+				Assert.False(Console.Member<ToolStripMenuItem>(finder, "editAssignToolStripMenuItem").Enabled);
 			}
 		}
 
@@ -93,7 +89,7 @@ namespace Security.Tests
 			using (Console c = WithAssignments())
 			using (frmAssignFinder finder = Open(c))
 			{
-				c.App.DbAfterReadLine += (s, e) => Member<ToolStripButton>(finder, "tsCancel").PerformClick();
+				c.App.DbAfterReadLine += (s, e) => Console.Member<ToolStripButton>(finder, "tsCancel").PerformClick();
 				Assert.Single(Search(finder, "U%").Items);
 			}
 		}
@@ -107,7 +103,7 @@ namespace Security.Tests
 				using (frmAssignFinder finder = Open(c))
 				{
 					Search(finder, "U1");
-					c.Modal(() => Member<ToolStripMenuItem>(finder, "selColToolStripMenuItem").PerformClick(), frm =>
+					c.Modal(() => Console.Member<ToolStripMenuItem>(finder, "selColToolStripMenuItem").PerformClick(), frm =>
 					{
 						CheckedListBox lst = ((frmSelectCol)frm).Columns;
 						lst.SetItemChecked(lst.Items.IndexOf(fldValue.Prompt), false);
@@ -152,7 +148,7 @@ namespace Security.Tests
 			using (frmAssignFinder finder = Open(c))
 			{
 				ListView lv = Search(finder, "U2");
-				c.Modal(() => Member<ToolStripMenuItem>(finder, "editAssignToolStripMenuItem").PerformClick(), frm =>
+				c.Modal(() => Console.Member<ToolStripMenuItem>(finder, "editAssignToolStripMenuItem").PerformClick(), frm =>
 				{
 					((RepPPField)frm.Controls.Find("fldASSIGNVAL", false)[0]).InnerControl.Text = "T";
 					frm.AcceptButton.PerformClick();
@@ -169,7 +165,7 @@ namespace Security.Tests
 			using (frmAssignFinder finder = Open(c))
 			{
 				Search(finder, "U%");
-				Form preview = c.Modal(() => Member<ToolStripMenuItem>(finder, "printToolStripMenuItem").PerformClick());
+				Form preview = c.Modal(() => Console.Member<ToolStripMenuItem>(finder, "printToolStripMenuItem").PerformClick());
 				string strReport = ((frmHtmlReportPreview)preview).ReportText;
 				Assert.Contains("Assignments found", strReport);
 				Assert.Contains("U2", strReport);

@@ -22,17 +22,7 @@ namespace Security.Tests
 			"INSERT INTO PROTROLE (ROLEID) VALUES ('R1')", "INSERT INTO PROTPRGGROUP (PRGGRPID) VALUES ('G1')",
 			"INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P1')", "INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P2')" };
 
-		private static T Member<T>(object o, string strName)
-		{
-			for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-				if (f != null) return (T)f.GetValue(o);
-			}
-			return default(T);
-		}
 
-		private static void Card(Console c, string strItem) { c.Editor.MainBar.Bars["barCard"].Items[strItem].RaiseClick(); Application.DoEvents(); }
 
 		private static RepPPField Fld(Form frm, string strName) { return (RepPPField)frm.Controls.Find(strName, true)[0]; }
 
@@ -49,7 +39,7 @@ namespace Security.Tests
 			using (Console c = new Console(Seed))
 			{
 				c.Select("Functions");
-				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				c.Modal(() => c.Card("ItemNew"), dlg =>
 				{
 					Assert.False(KeyAccepted(Fld(dlg, "fldFUNCID"), '#'));
 					Assert.True(KeyAccepted(Fld(dlg, "fldFUNCID"), 'A'));
@@ -60,7 +50,7 @@ namespace Security.Tests
 					Fld(dlg, "fldENTRYID").FieldDef.Value = "E2";
 					dlg.AcceptButton.PerformClick();
 				});
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("F9|5", c.Sql("SELECT FUNCNAME || '|' || FUNCVALUE FROM PROTFUNCTION WHERE FUNCID = 'F9'"));
 			}
 		}
@@ -72,7 +62,7 @@ namespace Security.Tests
 			{
 				c.Select("Functions");
 				Form message = null;
-				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				c.Modal(() => c.Card("ItemNew"), dlg =>
 				{
 					Fld(dlg, "fldAPPSYSTNAME").FieldDef.Value = "PROTEC";
 					Fld(dlg, "fldFUNCID").FieldDef.Value = "F1";
@@ -81,7 +71,7 @@ namespace Security.Tests
 					message = c.Modal(() => dlg.AcceptButton.PerformClick());
 					Assert.True(dlg.Visible);
 				});
-				Assert.Contains("This key already exists", message.Controls.Cast<Control>().Select(ctl => ctl.Text).Concat(new[] { message.Text, Member<string>(message, "msgbox_text") ?? "" }).Aggregate((a, b) => a + b));
+				Assert.Contains("This key already exists", message.Controls.Cast<Control>().Select(ctl => ctl.Text).Concat(new[] { message.Text, Console.Member<string>(message, "msgbox_text") ?? "" }).Aggregate((a, b) => a + b));
 				Assert.Equal(0, c.Current.RowsetTree.RootRowset.LineCount);
 				Assert.Equal("3", c.Sql("SELECT COUNT(*) FROM PROTFUNCTION"));
 			}
@@ -93,7 +83,7 @@ namespace Security.Tests
 			using (Console c = new Console(Seed))
 			{
 				c.Select("Functions");
-				c.Modal(() => Card(c, "ItemNew"), dlg =>
+				c.Modal(() => c.Card("ItemNew"), dlg =>
 				{
 					FieldDef value = c.App.RowsetDefs["P_TVFUNCTION"].FieldDefs["FUNCVALUE"];
 					Fld(dlg, "fldENTRYSYSTID").FieldDef.Value = "PROTEC";
@@ -129,7 +119,7 @@ namespace Security.Tests
 				ctlValueType value = (ctlValueType)c.Current.Controls.Find("ctlDefaultVal", true)[0];
 				value.Controls.OfType<RepPPField>().First(f => f.FieldName == "DEFAULTVAL_NUM").InnerControl.Text = "42";
 				Assert.Equal("42", c.Field("ENTRYID") == "E2" ? c.App.RowsetDefs["P_TVENTRY"].FieldDefs["DEFAULTVAL"].Value : null);
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("42", c.Sql("SELECT DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E2'"));
 			}
 		}
@@ -138,13 +128,13 @@ namespace Security.Tests
 		{
 			ctlItemPicker picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
 			foreach (ListViewItem item in picker.lvwAvailable.Items) item.Selected = arrAvailable.Contains(item.SubItems[1].Text);
-			Member<Button>(picker, "btnToSelected").PerformClick();
-			Card(c, "ItemSave");
+			Console.Member<Button>(picker, "btnToSelected").PerformClick();
+			c.Card("ItemSave");
 			Assert.Equal(arrAvailable.Length.ToString(), c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
 			picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
 			Assert.Equal(arrAvailable.Length, picker.lvwSelected.Items.Count);
-			Member<Button>(picker, strAllButton).PerformClick();
-			Card(c, "ItemSave");
+			Console.Member<Button>(picker, strAllButton).PerformClick();
+			c.Card("ItemSave");
 			Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
 		}
 

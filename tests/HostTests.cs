@@ -24,10 +24,6 @@ namespace Security.Tests
 			"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT) VALUES ('U1', 1, '$SYSTEM', '$REP_EXPORT_SYS', 1, 'T', 'SYS:S1,SEC:A.B.,MOD:M')",
 			"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT) VALUES ('G2', 2, '$SYSTEM', '$REP_EXPORT_SYS', 1, 'T', 'SYS:*')" };
 
-		private static T Member<T>(object o, string strName)
-		{
-			return (T)o.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance).GetValue(o);
-		}
 
 		private static void Exec(RepPP.Application app, string strSql) { Assert.Equal(0, (int)app.DataConnection.Execute(strSql)); }
 
@@ -86,9 +82,9 @@ namespace Security.Tests
 			using (frmSecurity dlg = new frmSecurity(app, "S1", "A.B.", "M", SecurityEdit.TypeE.Module))
 			{
 				dlg.Show();
-				ListView lvUsers = Member<ListView>(dlg, "lvUsers"), lvPermissions = Member<ListView>(dlg, "lvPermissions");
+				ListView lvUsers = Console.Member<ListView>(dlg, "lvUsers"), lvPermissions = Console.Member<ListView>(dlg, "lvPermissions");
 				Assert.Equal(new[] { "U1" }, Items(lvUsers));
-				Form added = Console.ModalForm(() => Member<Button>(dlg, "btnAdd").PerformClick(), frm =>
+				Form added = Console.ModalForm(() => Console.Member<Button>(dlg, "btnAdd").PerformClick(), frm =>
 				{
 					ListView lv = ((frmUsersAndGroups)frm).lvUsers;
 					Assert.Equal(new[] { "U2", "G1", "G2" }, Items(lv));
@@ -97,13 +93,13 @@ namespace Security.Tests
 				});
 				lvUsers.Items.Cast<ListViewItem>().First(i => i.Text == "U2").Selected = true;
 				foreach (ListViewItem item in lvPermissions.Items.Cast<ListViewItem>().Where(i => (string)i.Tag != "$REP_VERSION")) item.Checked = true;
-				Member<Button>(dlg, "btnApply").PerformClick();
+				Console.Member<Button>(dlg, "btnApply").PerformClick();
 				Assert.Equal("$REP_ADMIN_SYS,$REP_EXPORT_SYS", Console.Sql(app, "SELECT GROUP_CONCAT(ENTRYID) FROM (SELECT ENTRYID FROM PROTASSIGN WHERE USRID = 'U2' AND USERCONTEXT = 'SYS:S1,SEC:A.B.,MOD:M' ORDER BY ENTRYID)"));
 				Assert.Equal(new[] { "U1", "U2" }, Items(lvUsers).OrderBy(s => s).ToArray());
 
 				lvUsers.Items.Cast<ListViewItem>().First(i => i.Text == "U2").Selected = true;
-				Member<Button>(dlg, "btnRemove").PerformClick();
-				Member<Button>(dlg, "btnCancel").PerformClick();
+				Console.Member<Button>(dlg, "btnRemove").PerformClick();
+				Console.Member<Button>(dlg, "btnCancel").PerformClick();
 				Assert.Equal("2", Console.Sql(app, "SELECT COUNT(*) FROM PROTASSIGN WHERE USRID = 'U2'"));
 			}
 		}
@@ -115,10 +111,10 @@ namespace Security.Tests
 			using (frmSecurity dlg = new frmSecurity(app, "S1", "A.B.", "M", SecurityEdit.TypeE.Module))
 			{
 				dlg.Show();
-				ListView lvInherited = Member<ListView>(dlg, "lvInheritedUsers");
+				ListView lvInherited = Console.Member<ListView>(dlg, "lvInheritedUsers");
 				lvInherited.Items.Cast<ListViewItem>().First(i => i.Text == "U1").Selected = true;
 				Application.DoEvents();
-				string[] rights = Member<ListView>(dlg, "lvInheritedPermissions").Items.Cast<ListViewItem>()
+				string[] rights = Console.Member<ListView>(dlg, "lvInheritedPermissions").Items.Cast<ListViewItem>()
 					.Select(i => i.Text + ":" + i.SubItems[1].Text + ":" + i.SubItems[2].Text).ToArray();
 				Assert.Equal(new[] { "Administer:Yes:system (G1)", "Export:Yes:global (G2)", "Version:No:" }, rights);
 			}

@@ -21,17 +21,7 @@ namespace Security.Tests
 			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E1', 2, '0')",
 			"INSERT INTO PROTROLE (ROLEID) VALUES ('R1')", "INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P1')" };
 
-		private static T Member<T>(object o, string strName)
-		{
-			for (System.Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(strName, BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance);
-				if (f != null) return (T)f.GetValue(o);
-			}
-			return default(T);
-		}
 
-		private static void Card(Console c, string strItem) { c.Editor.MainBar.Bars["barCard"].Items[strItem].RaiseClick(); Application.DoEvents(); }
 
 		private static T Find<T>(Control parent, string strName) where T : Control { return (T)parent.Controls.Find(strName, true)[0]; }
 
@@ -39,7 +29,7 @@ namespace Security.Tests
 		private static Form SaveConfirming(Console c, string strConfirm)
 		{
 			Form message = null;
-			c.Modal(() => Card(c, "ItemSave"), dlg =>
+			c.Modal(() => c.Card("ItemSave"), dlg =>
 			{
 				Find<RepPPField>(dlg, "fldConfirmPassword").FieldDef.Value = strConfirm;
 				message = c.Modal(() => ((Button)dlg.AcceptButton).PerformClick());
@@ -68,10 +58,10 @@ namespace Security.Tests
 			{
 				c.Select("Users");
 				frmInput.Ask = (strTitle, strPrompt, strDefault) => "jdoe";
-				Card(c, "ItemNew");
+				c.Card("ItemNew");
 				Assert.Equal("JDOE", c.Sql("SELECT FULLNAME FROM PROTUSER WHERE USRID = 'JDOE'"));
 				Assert.Equal("JDOE", c.Editor.ListviewSB.SelectedItem.Text);
-				Card(c, "ItemNew");
+				c.Card("ItemNew");
 				Assert.Equal(new[] { "This user is already defined" }, c.Messages);
 				Assert.Equal("1", c.Sql("SELECT COUNT(*) FROM PROTUSER WHERE USRID = 'JDOE'"));
 			}
@@ -99,8 +89,8 @@ namespace Security.Tests
 				Assert.Equal(new[] { "G3", "U1", "U2" }, available);
 				Assert.Equal(new[] { "G2" }, parents.lvwSelected.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 				members.lvwAvailable.Items.Cast<ListViewItem>().First(i => i.Text == "U1").Selected = true;
-				Member<Button>(members, "btnToSelected").PerformClick();
-				Card(c, "ItemSave");
+				Console.Member<Button>(members, "btnToSelected").PerformClick();
+				c.Card("ItemSave");
 				Assert.Equal("3", c.Sql("SELECT MBRTYPE FROM PROTMEMBER WHERE USRGRPID = 'G1' AND MBRID = 'U1'"));
 				c.SelectItem("G2");
 				parents = Find<ctlItemPicker>(c.Current, "ctlParents");
@@ -112,7 +102,7 @@ namespace Security.Tests
 		private static void Add(Console c, ctlUserSecurityEntries entries, params string[] ids)
 		{
 			ctlAssignPicker picker = Find<ctlAssignPicker>(entries, "ctlEntriesPicker");
-			c.Modal(() => Member<ToolStripButton>(picker, "btnAdd").PerformClick(), dlg =>
+			c.Modal(() => Console.Member<ToolStripButton>(picker, "btnAdd").PerformClick(), dlg =>
 			{
 				foreach (ListViewItem item in ((frmAddAssignment)dlg).lvwAvailable.Items) item.Selected = ids.Contains(item.SubItems[1].Text);
 				((Button)dlg.AcceptButton).PerformClick();
@@ -131,7 +121,7 @@ namespace Security.Tests
 				ctlValueType value = Find<ctlValueType>(entries, "ctlValue");
 				value.Controls.OfType<RepPPField>().First(f => f.FieldName == "DEFAULTVAL_NUM").InnerControl.Text = "7";
 				Add(c, entries, "R1");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal("E1|1|7|P1;R1|2|7|P1", c.Sql("SELECT GROUP_CONCAT(ENTRYID || '|' || ASSIGNENTRYTYPE || '|' || COALESCE(ASSIGNVAL, '') || '|' || PRGID, ';') " +
 					"FROM (SELECT * FROM PROTASSIGN WHERE USRID = 'U1' AND ASSIGNUSRTYPE = 1 ORDER BY ENTRYID)"));
 
@@ -139,12 +129,12 @@ namespace Security.Tests
 				ctlAssignPicker picker = Find<ctlAssignPicker>(entries, "ctlEntriesPicker");
 				picker.lvwSelected.SelectItem(0);
 				string[] criterias = null;
-				c.Modal(() => Member<ToolStripButton>(picker, "btnFind").PerformClick(), finder => criterias = new[] { "Criteria1", "CriteriaValue1",
-					"Criteria2", "CriteriaValue2" }.Select(f => Member<Rowset>(finder, "m_rsCriterias").Fields[f].Value).ToArray());
+				c.Modal(() => Console.Member<ToolStripButton>(picker, "btnFind").PerformClick(), finder => criterias = new[] { "Criteria1", "CriteriaValue1",
+					"Criteria2", "CriteriaValue2" }.Select(f => Console.Member<Rowset>(finder, "m_rsCriterias").Fields[f].Value).ToArray());
 				Assert.Equal(new[] { "0", "", "2", "R1" }, criterias);
 
-				Member<ToolStripButton>(picker, "btnRemove").PerformClick();
-				Card(c, "ItemSave");
+				Console.Member<ToolStripButton>(picker, "btnRemove").PerformClick();
+				c.Card("ItemSave");
 				Assert.Equal("E1", c.Sql("SELECT GROUP_CONCAT(ENTRYID) FROM PROTASSIGN WHERE USRID = 'U1'"));
 			}
 		}
@@ -156,7 +146,7 @@ namespace Security.Tests
 			{
 				c.Select("Groups");
 				Add(c, Find<ctlUserSecurityEntries>(c.Current, "ctlSecurityEntries"), "E1");
-				Card(c, "ItemSave");
+				c.Card("ItemSave");
 				Assert.Equal(new[] { "This assignment is already defined" }, c.Messages);
 				Assert.Equal("1", c.Sql("SELECT COUNT(*) FROM PROTASSIGN"));
 			}

@@ -503,9 +503,10 @@ namespace RepPP.Framework.Window.Ext
 				dotNetBarManagerMain.Bars.Add(bar);
 				bar.Strip.Dock = DockStyle.Top;
 			}
-			barTopDockSite.Controls.AddRange(new Control[] { barCard.Strip, barNavigate.Strip, mnuMain.Strip });
-			barNavigate.Strip.Dock = DockStyle.Left;
-			barCard.Strip.Dock = DockStyle.Fill;
+			barTopDockSite.Controls.AddRange(new Control[] { barNavigate.Strip, barCard.Strip, mnuMain.Strip });
+			barCard.Strip.Dock = DockStyle.Left;
+			barCard.Strip.LayoutStyle = ToolStripLayoutStyle.HorizontalStackWithOverflow;
+			barNavigate.Strip.Dock = DockStyle.Fill;
 			m_configHelper = new UIConfigurationHelper();
 		}
 

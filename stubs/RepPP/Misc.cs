@@ -171,8 +171,28 @@ namespace RepPP.Toolkit.Window
 		}
 	}
 
+	/// <summary>The frame of the plain dialogs: fixed size, centered, OK (and Cancel) at the bottom right.</summary>
+	public class frmPlainDialog : Form
+	{
+		public frmPlainDialog(string strTitle, int iWidth, int iHeight, bool bCancel)
+		{
+			Text = strTitle;
+			ClientSize = new Size(iWidth, iHeight);
+			FormBorderStyle = FormBorderStyle.FixedDialog;
+			StartPosition = FormStartPosition.CenterParent;
+			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(iWidth - (bCancel ? 164 : 84), iHeight - 32) };
+			Controls.Add(ok);
+			AcceptButton = ok;
+			CancelButton = ok;
+			if (!bCancel) return;
+			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(iWidth - 84, iHeight - 32) };
+			Controls.Add(cancel);
+			CancelButton = cancel;
+		}
+	}
+
 	/// <summary>A plain dialog that asks one line of text.</summary>
-	public class frmInput : Form
+	public class frmInput : frmPlainDialog
 	{
 		public static Func<string, string, string, string> Ask = (strTitle, strPrompt, strDefault) =>
 		{
@@ -182,20 +202,11 @@ namespace RepPP.Toolkit.Window
 
 		private readonly TextBox m_txt = new TextBox();
 
-		public frmInput(string strTitle, string strPrompt, string strDefault)
+		public frmInput(string strTitle, string strPrompt, string strDefault) : base(strTitle, 400, 90, true)
 		{
-			Text = strTitle;
-			ClientSize = new Size(400, 90);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
-			Label lbl = new Label { Text = strPrompt, Location = new Point(8, 8), AutoSize = true };
 			m_txt.Text = strDefault;
 			m_txt.SetBounds(8, 28, 384, 20);
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(236, 58) };
-			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(316, 58) };
-			Controls.AddRange(new Control[] { lbl, m_txt, ok, cancel });
-			AcceptButton = ok;
-			CancelButton = cancel;
+			Controls.AddRange(new Control[] { new Label { Text = strPrompt, Location = new Point(8, 8), AutoSize = true }, m_txt });
 		}
 	}
 }
@@ -203,7 +214,7 @@ namespace RepPP.Toolkit.Window
 namespace RepPP
 {
 	/// <summary>Stand-in for the Rep++ login prompt: user, password and connection.</summary>
-	public class frmLogin : Form
+	public class frmLogin : Toolkit.Window.frmPlainDialog
 	{
 		private readonly TextBox m_txtUser = new TextBox(), m_txtPassword = new TextBox { UseSystemPasswordChar = true }, m_txtConnection = new TextBox();
 
@@ -213,11 +224,8 @@ namespace RepPP
 				return frm.ShowDialog() == DialogResult.OK ? new[] { frm.m_txtUser.Text, frm.m_txtPassword.Text, frm.m_txtConnection.Text } : null;
 		}
 
-		public frmLogin()
+		public frmLogin() : base("Login", 300, 130, true)
 		{
-			Text = "Login";
-			ClientSize = new Size(300, 130);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
 			StartPosition = FormStartPosition.CenterScreen;
 			string[] labels = { "User", "Password", "Connection" };
 			TextBox[] boxes = { m_txtUser, m_txtPassword, m_txtConnection };
@@ -227,11 +235,6 @@ namespace RepPP
 				boxes[i].SetBounds(100, 8 + i * 26, 190, 20);
 				Controls.Add(boxes[i]);
 			}
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(134, 96) };
-			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(214, 96) };
-			Controls.AddRange(new Control[] { ok, cancel });
-			AcceptButton = ok;
-			CancelButton = cancel;
 		}
 	}
 }
@@ -239,24 +242,16 @@ namespace RepPP
 namespace RepPP.About
 {
 	/// <summary>Stand-in for the Rep++ About box: the program and system names and the version.</summary>
-	public class frmAbout : Form
+	public class frmAbout : Toolkit.Window.frmPlainDialog
 	{
-		public frmAbout(Application app)
+		public frmAbout(Application app) : base(app.GetAtomText("txtAbout", AtomType.Text), 320, 110, false)
 		{
-			Text = app.GetAtomText("txtAbout", AtomType.Text);
-			ClientSize = new Size(320, 110);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
 			Controls.Add(new Label
 			{
 				Text = app.GetAtomText("txtPrgTitle", AtomType.Text) + "\n" + app.SystemName + " / " + app.ProgramName + "\n" +
 					typeof(Application).Assembly.GetName().Version,
 				Location = new Point(10, 10), Size = new Size(300, 60)
 			});
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(234, 78) };
-			Controls.Add(ok);
-			AcceptButton = ok;
-			CancelButton = ok;
 		}
 	}
 }

@@ -60,7 +60,7 @@ namespace RepPP.Framework.Window
 namespace RepPP.Toolkit.Window
 {
 	/// <summary>Lets the user pick one choice of a list.</summary>
-	public class frmChoicePopup : Form
+	public class frmChoicePopup : frmPlainDialog
 	{
 		public static Func<ChoiceList, string, string, string> Pick = (list, strDefault, strTitle) =>
 		{
@@ -70,20 +70,12 @@ namespace RepPP.Toolkit.Window
 
 		private readonly ListBox m_lst = new ListBox();
 
-		public frmChoicePopup(ChoiceList list, string strDefault, string strTitle)
+		public frmChoicePopup(ChoiceList list, string strDefault, string strTitle) : base(strTitle, 240, 220, true)
 		{
-			Text = strTitle;
-			ClientSize = new Size(240, 220);
-			FormBorderStyle = FormBorderStyle.FixedDialog;
-			StartPosition = FormStartPosition.CenterParent;
 			m_lst.SetBounds(8, 8, 224, 170);
 			m_lst.Items.AddRange(list.Descriptions.Cast<object>().ToArray());
 			m_lst.SelectedIndex = Math.Max(list.FindCode(strDefault), list.Count > 0 ? 0 : -1);
-			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(76, 188) };
-			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(157, 188) };
-			Controls.AddRange(new Control[] { m_lst, ok, cancel });
-			AcceptButton = ok;
-			CancelButton = cancel;
+			Controls.Add(m_lst);
 		}
 	}
 }
