@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using RepPP;
@@ -41,6 +42,7 @@ namespace seltaLia
 		protected ISelectionBufferUI m_selectionBufferUI;
 		protected SCProtec.EditorParamsStruct m_switches;
 		private int m_iNextTop = 12;
+		private List<RowsetTree> m_lstOwnTrees = new List<RowsetTree>();
 		#endregion
 
 		#region Module creation and destruction
@@ -61,6 +63,19 @@ namespace seltaLia
 			m_selectionBufferUI = selectionBufferUI;
 			m_switches = switches;
 			Font = new Font("Tahoma", 8.25F);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				foreach (RowsetTree rsTree in m_lstOwnTrees)
+				{
+					rsTree.Dispose();
+				}
+				m_lstOwnTrees.Clear();
+			}
+			base.Dispose(disposing);
 		}
 		#endregion
 
@@ -106,6 +121,27 @@ namespace seltaLia
 		}
 
 		/// <summary>
+		/// Adds an item picker below the previous controls.
+		/// </summary>
+		protected ctlItemPicker AddItemPicker(string strName)
+		{
+			ctlItemPicker picker = new ctlItemPicker();
+			picker.Name = strName;
+			AddControl(picker);
+			return picker;
+		}
+
+		/// <summary>
+		/// A rowset tree of the rowset-tree def, disposed with the editor.
+		/// </summary>
+		protected RowsetTree CreateOwnRowsetTree(string strRowsetTreeDefName)
+		{
+			RowsetTree rsTree = m_app.RowsetTreeDefs[strRowsetTreeDefName].RowsetTrees.Create();
+			m_lstOwnTrees.Add(rsTree);
+			return rsTree;
+		}
+
+		/// <summary>
 		/// Fills an item picker: the chosen lines, and the available ones (read again) less those chosen.
 		/// </summary>
 		/// <param name="picker">Item picker.</param>
@@ -145,7 +181,7 @@ namespace seltaLia
 
 		/// <summary>
 		/// Creates the rowset trees of all the users, groups, functions, roles, entries, programs and program groups
-		/// and keeps the one asked for.
+		/// and keeps the one asked for, disposed with the editor.
 		/// </summary>
 		/// <param name="iTree">0 users, 1 groups, 2 functions, 3 roles, 4 entries, 5 programs, 6 program groups.</param>
 		protected RowsetTree CreateAllRowRowsetTree(int iTree)
@@ -159,13 +195,14 @@ namespace seltaLia
 					arrTrees[i].Dispose();
 				}
 			}
+			m_lstOwnTrees.Add(arrTrees[iTree]);
 			return arrTrees[iTree];
 		}
 
 		/// <summary>
 		/// Adds the security assignments of the record (its child rowset) with the entries and roles to assign.
 		/// </summary>
-		protected ctlUserSecurityEntries AddSecurityEntries(Rowset rowsetAssignments, ref RowsetTree rsTreeAllEntry)
+		protected ctlUserSecurityEntries AddSecurityEntries(ref RowsetTree rsTreeAllEntry)
 		{
 			ctlUserSecurityEntries ctlEntries = new ctlUserSecurityEntries();
 			ctlEntries.Name = "ctlSecurityEntries";

@@ -31,9 +31,7 @@ namespace seltaLia
 		{
 			fldPRGGRPID = AddField("PRGGRPID");
 			fldPRGGRPDESC = AddField("PRGGRPDESC");
-			ctlPrograms = new ctlItemPicker();
-			ctlPrograms.Name = "ctlPrograms";
-			AddControl(ctlPrograms);
+			ctlPrograms = AddItemPicker("ctlPrograms");
 			m_rsTreeAllProg = CreateAllRowRowsetTree(5);
 		}
 
@@ -43,16 +41,6 @@ namespace seltaLia
 		protected override void OnDataRead()
 		{
 			FillPicker(ctlPrograms, m_rsTreeAllProg, RowsetTree.Rowsets[1], "PRGID");
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && m_rsTreeAllProg != null)
-			{
-				m_rsTreeAllProg.Dispose();
-				m_rsTreeAllProg = null;
-			}
-			base.Dispose(disposing);
 		}
 	}
 }

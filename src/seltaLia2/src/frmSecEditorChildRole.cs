@@ -33,9 +33,7 @@ namespace seltaLia
 			fldROLEID = AddField("ROLEID");
 			fldROLECAT = AddField("ROLECAT");
 			fldROLEDESC = AddField("ROLEDESC");
-			ctlFunctions = new ctlItemPicker();
-			ctlFunctions.Name = "ctlFunctions";
-			AddControl(ctlFunctions);
+			ctlFunctions = AddItemPicker("ctlFunctions");
 			m_rsTreeAllFunction = CreateAllRowRowsetTree(2);
 		}
 
@@ -45,16 +43,6 @@ namespace seltaLia
 		protected override void OnDataRead()
 		{
 			FillPicker(ctlFunctions, m_rsTreeAllFunction, RowsetTree.Rowsets[1], "FUNCID");
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && m_rsTreeAllFunction != null)
-			{
-				m_rsTreeAllFunction.Dispose();
-				m_rsTreeAllFunction = null;
-			}
-			base.Dispose(disposing);
 		}
 	}
 }

@@ -38,7 +38,7 @@ namespace seltaLia
 			fldLANGUAGE = AddField("LANGUAGE");
 			((TextBox)fldPASSWORD.InnerControl).UseSystemPasswordChar = true;
 			SCUtil.GetSystemLangb(m_app.SystemName, fldLANGUAGE.FieldDef.ChoiceList);
-			ctlSecurityEntries = AddSecurityEntries(RowsetTree.Rowsets[1], ref m_rsTreeAllEntry);
+			ctlSecurityEntries = AddSecurityEntries(ref m_rsTreeAllEntry);
 		}
 
 		/// <summary>
@@ -80,16 +80,6 @@ namespace seltaLia
 		{
 			m_strReadPassword = fldPASSWORD.FieldDef.Value;
 			FillSecurityEntries(ctlSecurityEntries, m_rsTreeAllEntry, RowsetTree.Rowsets[1]);
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && m_rsTreeAllEntry != null)
-			{
-				m_rsTreeAllEntry.Dispose();
-				m_rsTreeAllEntry = null;
-			}
-			base.Dispose(disposing);
 		}
 	}
 }

@@ -36,15 +36,11 @@ namespace seltaLia
 		{
 			fldUSRGRPID = AddField("USRGRPID");
 			fldGRPDESC = AddField("GRPDESC");
-			ctlMembers = new ctlItemPicker();
-			ctlMembers.Name = "ctlMembers";
-			AddControl(ctlMembers);
-			ctlParents = new ctlItemPicker();
-			ctlParents.Name = "ctlParents";
-			AddControl(ctlParents);
-			ctlSecurityEntries = AddSecurityEntries(RowsetTree.Rowsets[3], ref m_rsTreeAllEntry);
+			ctlMembers = AddItemPicker("ctlMembers");
+			ctlParents = AddItemPicker("ctlParents");
+			ctlSecurityEntries = AddSecurityEntries(ref m_rsTreeAllEntry);
 			m_rsTreeAllGroup = CreateAllRowRowsetTree(1);
-			m_rsTreeAllMember = m_app.RowsetTreeDefs["P_MEMBERALL"].RowsetTrees.Create();
+			m_rsTreeAllMember = CreateOwnRowsetTree("P_MEMBERALL");
 		}
 
 		/// <summary>
@@ -75,18 +71,6 @@ namespace seltaLia
 		public override bool SaveV()
 		{
 			return SaveWithSecurityEntries(ctlSecurityEntries);
-		}
-
-		protected override void Dispose(bool disposing)
-		{
-			if (disposing && m_rsTreeAllGroup != null)
-			{
-				m_rsTreeAllGroup.Dispose();
-				m_rsTreeAllMember.Dispose();
-				m_rsTreeAllEntry.Dispose();
-				m_rsTreeAllGroup = null;
-			}
-			base.Dispose(disposing);
 		}
 	}
 }
