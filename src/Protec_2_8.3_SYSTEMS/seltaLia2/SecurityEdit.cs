@@ -223,7 +223,7 @@ namespace seltaLia
 			for (int i = 0; i < lstAncestors.Count; i++)
 			{
 				lstContexts.Add("SYS:" + m_strSystemName + ",SEC:" + lstAncestors.GetCode(i));
-				lstContexts.Add(lstAncestors.GetCode(i).TrimEnd('.'));
+				lstContexts.Add(lstAncestors.GetCode(i));
 			}
 			lstContexts.Remove(m_strContext);
 
