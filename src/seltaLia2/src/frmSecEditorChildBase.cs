@@ -87,26 +87,40 @@ namespace seltaLia
 		/// <returns>The field editor.</returns>
 		protected RepPPField AddField(string strFieldName)
 		{
-			string strRowsetName = RowsetTree.RootRowset.RowsetDef.Name;
+			RepPPField fldField = AddFieldRow(this, RowsetTree.RootRowset.RowsetDef.Name, strFieldName, m_iNextTop, 300);
+			if (fldField.FieldDef.HasChoiceList)
+			{
+				fldField.ControlType = CtlType.ComboBox;
+			}
+			m_iNextTop += 26;
+			return fldField;
+		}
+
+		/// <summary>
+		/// Adds to the parent a row made of the field's label and its editor.
+		/// </summary>
+		/// <param name="parent">Control that receives the row.</param>
+		/// <param name="strRowsetName">Rowset def name of the field (may be set later).</param>
+		/// <param name="strFieldName">Field name.</param>
+		/// <param name="iTop">Top of the row.</param>
+		/// <param name="iWidth">Width of the field editor.</param>
+		/// <returns>The field editor.</returns>
+		public static RepPPField AddFieldRow(Control parent, string strRowsetName, string strFieldName, int iTop, int iWidth)
+		{
 			RepPPStat staField = new RepPPStat();
 			staField.RowsetName = strRowsetName;
 			staField.FieldName = strFieldName;
 			staField.Name = "sta" + strFieldName;
-			staField.SetBounds(8, m_iNextTop + 3, 120, 16);
+			staField.SetBounds(8, iTop + 3, 120, 16);
 
 			RepPPField fldField = new RepPPField();
 			fldField.RowsetName = strRowsetName;
 			fldField.FieldName = strFieldName;
 			fldField.Name = "fld" + strFieldName;
-			if (fldField.FieldDef.HasChoiceList)
-			{
-				fldField.ControlType = CtlType.ComboBox;
-			}
-			fldField.SetBounds(136, m_iNextTop, 300, 21);
+			fldField.SetBounds(136, iTop, iWidth, 21);
 
-			Controls.Add(staField);
-			Controls.Add(fldField);
-			m_iNextTop += 26;
+			parent.Controls.Add(staField);
+			parent.Controls.Add(fldField);
 			return fldField;
 		}
 

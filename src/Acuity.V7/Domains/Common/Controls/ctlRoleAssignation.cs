@@ -24,13 +24,9 @@ namespace seltaLia
 
 		private Label lblSelectEntry;
 		private Panel pnlContext;
-		private RepPPStat staASSIGNPRGTYPE;
 		private RepPPField fldASSIGNPRGTYPE;
-		private RepPPStat staSYSTID;
 		private RepPPField fldSYSTID;
-		private RepPPStat staPRGID;
 		private RepPPField fldPRGID;
-		private RepPPStat staUSERCONTEXT;
 		private RepPPField fldUSERCONTEXT;
 		private ctlValueType ctlValue;
 
@@ -200,18 +196,10 @@ namespace seltaLia
 		#endregion
 
 		#region Component Designer generated code
-		private RepPPField NewField(RepPPStat sta, string strFieldName, int iTop, CtlType eType)
+		private RepPPField NewField(string strFieldName, int iTop, CtlType eType)
 		{
-			sta.FieldName = strFieldName;
-			sta.Name = "sta" + strFieldName;
-			sta.SetBounds(8, iTop + 3, 120, 16);
-			RepPPField fld = new RepPPField();
-			fld.FieldName = strFieldName;
-			fld.Name = "fld" + strFieldName;
+			RepPPField fld = frmSecEditorChildBase.AddFieldRow(pnlContext, m_strRowsetDefName, strFieldName, iTop, 220);
 			fld.ControlType = eType;
-			fld.SetBounds(136, iTop, 220, 21);
-			pnlContext.Controls.Add(sta);
-			pnlContext.Controls.Add(fld);
 			return fld;
 		}
 
@@ -219,10 +207,6 @@ namespace seltaLia
 		{
 			this.lblSelectEntry = new Label();
 			this.pnlContext = new Panel();
-			this.staASSIGNPRGTYPE = new RepPPStat();
-			this.staSYSTID = new RepPPStat();
-			this.staPRGID = new RepPPStat();
-			this.staUSERCONTEXT = new RepPPStat();
 			this.ctlValue = new ctlValueType();
 			this.SuspendLayout();
 			this.lblSelectEntry.Location = new Point(8, 8);
@@ -231,10 +215,10 @@ namespace seltaLia
 			this.pnlContext.Dock = DockStyle.Fill;
 			this.pnlContext.Name = "pnlContext";
 			this.pnlContext.Visible = false;
-			this.fldASSIGNPRGTYPE = NewField(staASSIGNPRGTYPE, "ASSIGNPRGTYPE", 8, CtlType.ComboBox);
-			this.fldSYSTID = NewField(staSYSTID, "SYSTID", 33, CtlType.ComboBox);
-			this.fldPRGID = NewField(staPRGID, "PRGID", 58, CtlType.ctlAutoComplCombo);
-			this.fldUSERCONTEXT = NewField(staUSERCONTEXT, "USERCONTEXT", 83, CtlType.Edit);
+			this.fldASSIGNPRGTYPE = NewField("ASSIGNPRGTYPE", 8, CtlType.ComboBox);
+			this.fldSYSTID = NewField("SYSTID", 33, CtlType.ComboBox);
+			this.fldPRGID = NewField("PRGID", 58, CtlType.ctlAutoComplCombo);
+			this.fldUSERCONTEXT = NewField("USERCONTEXT", 83, CtlType.Edit);
 			this.ctlValue.Location = new Point(0, 108);
 			this.ctlValue.Name = "ctlValue";
 			this.ctlValue.Visible = false;

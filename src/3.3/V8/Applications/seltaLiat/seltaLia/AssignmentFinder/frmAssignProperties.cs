@@ -35,17 +35,7 @@ namespace seltaLia.AssignmentFinder
 			int iTop = 8;
 			foreach (FieldDef fldDef in m_rstAssign.RootRowset.RowsetDef.FieldDefs)
 			{
-				RepPPStat staField = new RepPPStat();
-				staField.RowsetName = fldDef.RowsetDef.Name;
-				staField.FieldName = fldDef.Name;
-				staField.SetBounds(8, iTop + 3, 120, 16);
-				RepPPField fldField = new RepPPField();
-				fldField.RowsetName = fldDef.RowsetDef.Name;
-				fldField.FieldName = fldDef.Name;
-				fldField.Name = "fld" + fldDef.Name;
-				fldField.SetBounds(136, iTop, 240, 21);
-				Controls.Add(staField);
-				Controls.Add(fldField);
+				frmSecEditorChildBase.AddFieldRow(this, fldDef.RowsetDef.Name, fldDef.Name, iTop, 240);
 				iTop += 26;
 			}
 			btnOk.Top = btnCancel.Top = iTop + 8;
