@@ -15,7 +15,7 @@ namespace seltaLia
 		{
 			System.Windows.Forms.Application.EnableVisualStyles();
 			bool bShowLogin = args.Length == 0;
-			string strConnection = args.Length > 2 ? args[2] : RepPP.Application.ResolveConnection(null);
+			string strConnection = args.Length > 2 ? args[2] : null;
 			SCProtec.EditorParamsStruct switches = new SCProtec.EditorParamsStruct();
 			switches.bShowCategory = true;
 

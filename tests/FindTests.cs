@@ -59,5 +59,40 @@ namespace Security.Tests
 				Assert.Equal("Adam Changed", c.Field("FULLNAME"));
 			}
 		}
+
+		[Fact]
+		public void NoDropsTheChangeAndIsAskedOnce()
+		{
+			using (Console c = WithUsers())
+			{
+				c.Select("Users");
+				c.Type("FULLNAME", "Adam Changed");
+				c.Answer = DialogResult.No;
+				Find(c, "USRID LIKE 'B%'");
+				Assert.Single(c.Messages);
+				Assert.Equal("BOB", c.Field("USRID"));
+				Assert.Equal("", c.Sql("SELECT FULLNAME FROM PROTUSER WHERE USRID = 'ADAM'"));
+			}
+		}
+
+		[Fact]
+		public void FindNarrowsTheNodeListOnAnyListedColumn()
+		{
+			using (Console c = new Console("INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID) VALUES ('PROTEC', 'E1')",
+				"INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID, FUNCCAT, ENTRYSYSTID, ENTRYID) VALUES ('PROTEC', 'F_A', 'CATA', 'PROTEC', 'E1')",
+				"INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID, FUNCCAT) VALUES ('PROTEC', 'F_B', 'CATB')"))
+			{
+				c.Select("CATA");
+				Find(c, "FUNCID LIKE 'F_%'");
+				Assert.Equal("F_A", c.Editor.ListviewSB.Items[0].SubItems[1].Text);
+				Assert.Single(c.ListTexts);
+				c.Select("Functions");
+				Assert.Equal("", c.Editor.StatusText);
+				Find(c, "ENTRYID = 'E1'");
+				Assert.Empty(c.Messages);
+				Assert.Equal("F_A", c.Field("FUNCID"));
+				Assert.Single(c.ListTexts);
+			}
+		}
 	}
 }

@@ -57,7 +57,7 @@ namespace RepPP
 		public void Init(string strSystemName, string strProgName)
 		{
 			string[] login = LoginPrompt();
-			if (login == null) throw new Exception("Login cancelled");
+			if (login == null) Environment.Exit(0); // cancelled: nothing runs without a login
 			Init(strSystemName, strProgName, login[2], login[0], login[1], LanguageCode.English);
 		}
 
@@ -75,7 +75,7 @@ namespace RepPP
 		}
 
 		/// <summary>Protec.oia lines are "name=database file"; the first one is the default connection.</summary>
-		public static string ResolveConnection(string strConnectionName)
+		private static string ResolveConnection(string strConnectionName)
 		{
 			string strOia = Path.Combine(DataFolder, "Protec.oia");
 			string strFirst = null;
@@ -88,7 +88,6 @@ namespace RepPP
 				if (strFirst == null) strFirst = strPath;
 				if (string.Equals(parts[0].Trim(), strConnectionName, StringComparison.OrdinalIgnoreCase)) return strPath;
 			}
-			if (!string.IsNullOrEmpty(strConnectionName) && strConnectionName.EndsWith(".db")) return strConnectionName;
 			return strFirst;
 		}
 

@@ -123,9 +123,12 @@ namespace RepPP.Framework.Window
 		public string WhereClause;
 		public string Description { get { return WhereClause; } }
 		public DirectSearchMethod(string strWhere) { WhereClause = strWhere; }
+		/// <summary>Reads the tree with the clause joined (AND) to the node's own WHERE.</summary>
 		public int ReadRowsetTreeUsingSearchMethod(RowsetTree tree, object dataAccess)
 		{
-			tree.RowsetTreeDef.Nodes[0].SetSelectSqlWhere(WhereClause);
+			RowsetTreeDefNode root = tree.RowsetTreeDef.Nodes[0];
+			string strNodeWhere = root.GetSelectSqlWhere();
+			root.SetSelectSqlWhere(string.IsNullOrEmpty(strNodeWhere) ? WhereClause : strNodeWhere + " AND (" + WhereClause + ")");
 			return tree.ReadFromDb();
 		}
 	}
@@ -257,13 +260,14 @@ namespace RepPP.Framework.Window
 			}
 		}
 
-		/// <summary>With unsaved changes, asks whether to save them. False when the user cancels (or the save fails).</summary>
+		/// <summary>With unsaved changes, asks whether to save them (No drops them). False when the user cancels (or the save fails).</summary>
 		public virtual bool AskSaveB()
 		{
 			if (!IsModified) return true;
 			DialogResult r = Errors.Show(m_app.GetAtomText("msgSaveChanges", AtomType.Message), Text, MessageBoxButtons.YesNoCancel);
 			if (r == DialogResult.Cancel) return false;
 			if (r == DialogResult.Yes) return SaveV();
+			UndoV();
 			return true;
 		}
 
@@ -665,6 +669,7 @@ namespace RepPP.Framework.Window.Ext
 			if (node == null || node == m_lastNode) return;
 			m_lastNode = node;
 			lvSB.Tag = null;
+			mainStatusBar.Panels[0].Text = "";
 			((TreeViewListViewSBEditor)m_baseSBEditor).FillListViewV(node, null);
 		}
 
