@@ -124,38 +124,57 @@ namespace Security.Tests
 			}
 		}
 
-		private static void MoveAndSave(Console c, string strPicker, string[] arrAvailable, string strRowsTable, string strAllButton)
+		[Fact]
+		public void AValueNotGivenForItsDataTypeRefusesTheSave()
 		{
-			ctlItemPicker picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
-			foreach (ListViewItem item in picker.lvwAvailable.Items) item.Selected = arrAvailable.Contains(item.SubItems[1].Text);
-			Console.Member<Button>(picker, "btnToSelected").PerformClick();
-			c.Card("ItemSave");
-			Assert.Equal(arrAvailable.Length.ToString(), c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
-			picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
-			Assert.Equal(arrAvailable.Length, picker.lvwSelected.Items.Count);
-			Console.Member<Button>(picker, strAllButton).PerformClick();
-			c.Card("ItemSave");
-			Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+			using (Console c = new Console(Seed))
+			{
+				c.Select("Entries");
+				c.App.RowsetDefs["P_TVENTRY"].FieldDefs["DATATYPE"].Value = "2";
+				c.Card("ItemSave");
+				Assert.Equal(new[] { "A value of the data type is required" }, c.Messages);
+				Assert.Equal("1|F", c.Sql("SELECT DATATYPE || '|' || DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E1'"));
+				RepPPField num = Fld(c.Current, "fldDEFAULTVAL_NUM");
+				Assert.False(KeyAccepted(num, 'a'));
+				num.InnerControl.Text = "42";
+				c.Card("ItemSave");
+				Assert.Equal("2|42", c.Sql("SELECT DATATYPE || '|' || DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E1'"));
+			}
+		}
+
+		/// <summary>Moves the first available item, then all, then all back, saving each time; same-named items of two systems are told apart.</summary>
+		private static void MoveAndSave(string strNode, string strPicker, string strRowsTable, string strSameNamed, int iAll)
+		{
+			using (Console c = new Console(Seed.Concat(new[] { strSameNamed }).ToArray()))
+			{
+				c.Select(strNode);
+				ctlItemPicker picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
+				picker.lvwAvailable.Items[0].Selected = true;
+				Console.Member<Button>(picker, "btnToSelected").PerformClick();
+				c.Card("ItemSave");
+				Assert.Equal("1", c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+				picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
+				Assert.Equal(iAll - 1, picker.lvwAvailable.Items.Count);
+				Console.Member<Button>(picker, "btnToSelectedAll").PerformClick();
+				c.Card("ItemSave");
+				Assert.Equal(iAll.ToString(), c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+				picker = (ctlItemPicker)c.Current.Controls.Find(strPicker, true)[0];
+				Console.Member<Button>(picker, "btnToAvailableAll").PerformClick();
+				c.Card("ItemSave");
+				Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM " + strRowsTable));
+			}
 		}
 
 		[Fact]
 		public void RoleFunctionsArePickedAndSaved()
 		{
-			using (Console c = new Console(Seed))
-			{
-				c.Select("Roles");
-				MoveAndSave(c, "ctlFunctions", new[] { "F1", "F3" }, "PROTROLEFUNC", "btnToAvailableAll");
-			}
+			MoveAndSave("Roles", "ctlFunctions", "PROTROLEFUNC", "INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID) VALUES ('SALES', 'F1')", 4);
 		}
 
 		[Fact]
 		public void ProgramGroupProgramsArePickedAndSaved()
 		{
-			using (Console c = new Console(Seed))
-			{
-				c.Select("Program groups");
-				MoveAndSave(c, "ctlPrograms", new[] { "P1", "P2" }, "PROTPRGGRPPRG", "btnToAvailableAll");
-			}
+			MoveAndSave("Program groups", "ctlPrograms", "PROTPRGGRPPRG", "INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('SALES', 'P1')", 3);
 		}
 	}
 }

@@ -135,6 +135,7 @@ namespace RepPP
 		private void OnKeyPress(object sender, KeyPressEventArgs e)
 		{
 			if (FieldDef == null || char.IsControl(e.KeyChar)) return;
+			if (FieldDef.DataType == "int" && sender is TextBox && !char.IsDigit(e.KeyChar)) { e.Handled = true; return; }
 			FieldGenEventArgs args = new FieldGenEventArgs(FieldDef, FldEvent.Validate);
 			args.Character = e.KeyChar;
 			if (!FieldDef.RowsetDef.Application.RaiseFldValidChr(args)) e.Handled = true;
@@ -207,8 +208,10 @@ namespace RepPP
 			if (strValue == def.Value) return;
 			m_bUpdating = true;
 			try { def.Value = strValue; }
+			catch (FormatException) { strValue = null; }
 			finally { m_bUpdating = false; }
-			OnValueChanged();
+			if (strValue == null) RefreshDisplay();
+			else OnValueChanged();
 		}
 
 		public event EventHandler ValueChanged;

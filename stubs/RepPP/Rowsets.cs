@@ -232,8 +232,10 @@ namespace RepPP
 			set { SetValue(value, true, SetFieldOpt.None); }
 		}
 
+		/// <summary>Throws FormatException for a malformed number or date.</summary>
 		public void SetValue(string strValue, bool bNotify, SetFieldOpt eOpt)
 		{
+			if (FormatError(strValue ?? "") != null) throw new FormatException(Name + ": " + strValue);
 			Rowset rs = RowsetDef.ActiveRowset;
 			if (rs == null) return;
 			if (rs.CurrentLine < 0) rs.AddBlankLine(true);
@@ -252,16 +254,22 @@ namespace RepPP
 			string strError = null;
 			if ((IsRequired || IsPrimaryKey && !IsEmptyKeyAllowed) && strValue.Trim().Length == 0)
 				strError = RowsetDef.Application.GetAtomText("errRequiredField", AtomType.Error);
-			else if (strValue.Length > 0 && DataType == "int" && !long.TryParse(strValue, out long l))
-				strError = RowsetDef.Application.GetAtomText("errInvalidNumber", AtomType.Error);
-			else if (strValue.Length > 0 && DataType == "date" && !DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d))
-				strError = RowsetDef.Application.GetAtomText("errInvalidDate", AtomType.Error);
+			else if (FormatError(strValue) != null)
+				strError = RowsetDef.Application.GetAtomText(FormatError(strValue), AtomType.Error);
 			if (strError == null) return (int)ValRetStatus.SUCCESS;
 			FieldGenEventArgs e = new FieldGenEventArgs(this, FldEvent.Validate);
 			e.ErrorText = strError;
 			e.EventState = EventState.INVALID;
 			RowsetDef.Application.RaiseFldOnError(e);
 			return (int)ValRetStatus.FAILURE;
+		}
+
+		/// <summary>The error atom of a value that is not a number (int field) or a date (date field); null when it fits.</summary>
+		internal string FormatError(string strValue)
+		{
+			if (strValue.Length > 0 && DataType == "int" && !long.TryParse(strValue, out long l)) return "errInvalidNumber";
+			if (strValue.Length > 0 && DataType == "date" && !DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return "errInvalidDate";
+			return null;
 		}
 	}
 

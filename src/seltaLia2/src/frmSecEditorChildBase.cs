@@ -135,12 +135,16 @@ namespace seltaLia
 		}
 
 		/// <summary>
-		/// Adds an item picker below the previous controls.
+		/// Adds an item picker below the previous controls: text buttons, the lists' titles from the atoms
+		/// lblAvailable and "lbl" + the name less its "ctl" (ctlFunctions: lblFunctions).
 		/// </summary>
 		protected ctlItemPicker AddItemPicker(string strName)
 		{
 			ctlItemPicker picker = new ctlItemPicker();
 			picker.Name = strName;
+			picker.ButtonDisplayMode = ctlItemPicker.ButtonsDisplayModeE.BDM_Windows;
+			picker.AvailableLabelText = m_app.GetAtomText("lblAvailable", AtomType.Control);
+			picker.SelectedLabelText = m_app.GetAtomText("lbl" + strName.Substring(3), AtomType.Control);
 			AddControl(picker);
 			return picker;
 		}
@@ -244,6 +248,27 @@ namespace seltaLia
 		protected bool SaveWithSecurityEntries(ctlUserSecurityEntries ctlEntries)
 		{
 			return ctlEntries.ValidSecurityEntries() && base.SaveV();
+		}
+
+		/// <summary>
+		/// The record's value must be given for its data type: it is put into the record before the save.
+		/// </summary>
+		/// <param name="ctlValue">Value control of the record.</param>
+		/// <param name="strDataType">Data type of the value.</param>
+		protected bool SaveWithValue(ctlValueType ctlValue, string strDataType)
+		{
+			Rowset root = RowsetTree.RootRowset;
+			if (IsModified && root.CurrentLine >= 0 && root.LineState != LineState.Deleted)
+			{
+				if (!ctlValue.ValidAnsB(strDataType))
+				{
+					m_app.Errors.Add(0, ErrorLevel.Error, m_app.GetAtomText("errValueOfDataType", AtomType.Error), Text, ObjType.Rowset, root);
+					return false;
+				}
+				ctlValue.GetValues(strDataType);
+				root.Select();
+			}
+			return base.SaveV();
 		}
 
 		/// <summary>

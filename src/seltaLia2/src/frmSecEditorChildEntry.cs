@@ -51,6 +51,11 @@ namespace seltaLia
 			RowsetTree.RootRowset.Select();
 		}
 
+		public override bool SaveV()
+		{
+			return SaveWithValue(ctlDefaultVal, fldDATATYPE.FieldDef.Value);
+		}
+
 		private void OnFldChange(object sender, FieldGenEventArgs e)
 		{
 			if (e.FieldDef == fldDATATYPE.FieldDef)

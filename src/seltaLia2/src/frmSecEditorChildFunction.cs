@@ -72,6 +72,11 @@ namespace seltaLia
 			RowsetTree.RootRowset.Select();
 		}
 
+		public override bool SaveV()
+		{
+			return SaveWithValue(ctlFuncValue, RowsetTree.RootRowset.RowsetDef.FieldDefs["DATATYPE"].Value);
+		}
+
 		private void OnFldChange(object sender, FieldGenEventArgs e)
 		{
 			if (Visible && (e.FieldDef == fldENTRYID.FieldDef || e.FieldDef == fldENTRYSYSTID.FieldDef))

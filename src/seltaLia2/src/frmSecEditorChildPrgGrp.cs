@@ -40,7 +40,7 @@ namespace seltaLia
 		/// </summary>
 		protected override void OnDataRead()
 		{
-			FillPicker(ctlPrograms, m_rsTreeAllProg, RowsetTree.Rowsets[1], "PRGID");
+			FillPicker(ctlPrograms, m_rsTreeAllProg, RowsetTree.Rowsets[1], "PRGKEY");
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace seltaLia
 		/// </summary>
 		protected override void OnDataRead()
 		{
-			FillPicker(ctlFunctions, m_rsTreeAllFunction, RowsetTree.Rowsets[1], "FUNCID");
+			FillPicker(ctlFunctions, m_rsTreeAllFunction, RowsetTree.Rowsets[1], "FUNCKEY");
 		}
 	}
 }
