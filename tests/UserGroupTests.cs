@@ -17,7 +17,7 @@ namespace Security.Tests
 		private static readonly string[] Seed = {
 			"INSERT INTO PROTUSER (USRID, FULLNAME) VALUES ('U1', 'User one')", "INSERT INTO PROTUSER (USRID) VALUES ('U2')",
 			"INSERT INTO PROTGROUP (USRGRPID) VALUES ('G1')", "INSERT INTO PROTGROUP (USRGRPID) VALUES ('G2')", "INSERT INTO PROTGROUP (USRGRPID) VALUES ('G3')",
-			"INSERT INTO PROTMEMBER (USRGRPID, MBRID, MBRTYPE) VALUES ('G2', 'G1', 2)",
+			"INSERT INTO PROTMEMBER (USRGRPID, MBRID, MBRTYPE) VALUES ('G2', 'G1', 2)", "INSERT INTO PROTMEMBER (USRGRPID, MBRID, MBRTYPE) VALUES ('G3', 'G2', 2)",
 			"INSERT INTO PROTENTRY (ENTRYSYSTID, ENTRYID, DATATYPE, DEFAULTVAL) VALUES ('PROTEC', 'E1', 2, '0')",
 			"INSERT INTO PROTROLE (ROLEID) VALUES ('R1')", "INSERT INTO PROTPROGRAM (SYSTID, PRGID) VALUES ('PROTEC', 'P1')" };
 
@@ -86,15 +86,15 @@ namespace Security.Tests
 				c.Select("Groups");
 				ctlItemPicker members = Find<ctlItemPicker>(c.Current, "ctlMembers"), parents = Find<ctlItemPicker>(c.Current, "ctlParents");
 				string[] available = members.lvwAvailable.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
-				Assert.Equal(new[] { "G3", "U1", "U2" }, available);
+				Assert.Equal(new[] { "U1", "U2" }, available);
 				Assert.Equal(new[] { "G2" }, parents.lvwSelected.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray());
 				members.lvwAvailable.Items.Cast<ListViewItem>().First(i => i.Text == "U1").Selected = true;
 				Console.Member<Button>(members, "btnToSelected").PerformClick();
 				c.Card("ItemSave");
 				Assert.Equal("3", c.Sql("SELECT MBRTYPE FROM PROTMEMBER WHERE USRGRPID = 'G1' AND MBRID = 'U1'"));
-				c.SelectItem("G2");
+				c.SelectItem("G3");
 				parents = Find<ctlItemPicker>(c.Current, "ctlParents");
-				Assert.DoesNotContain("G1", parents.lvwAvailable.Items.Cast<ListViewItem>().Select(i => i.Text));
+				Assert.Empty(parents.lvwAvailable.Items.Cast<ListViewItem>().Select(i => i.Text).Intersect(new[] { "G1", "G2" }));
 			}
 		}
 

@@ -241,8 +241,6 @@ namespace seltaLia
 						bResult = true;
 						break;
 					}
-					// record searched node
-					grpsCheckedAlready.Add(strFather);
 				}
 				if(!bResult)
 				{
@@ -252,15 +250,15 @@ namespace seltaLia
 						// do not search those searched already
 						if(!grpsCheckedAlready.Contains(strFather))
 						{
+							//record searched node
+							grpsCheckedAlready.Add(strFather);
 							//recursive on father's' group
-							bResult = IsGrp1AncestorOfGrp2(hashFather,strGroup1,strFather);
+							bResult = IsGrp1AncestorOfGrp2(hashFather,strGroup1,strFather,grpsCheckedAlready);
 							if(bResult)
 							{
 								// it's done
 								break;
 							}
-							//record searched node
-							grpsCheckedAlready.Add(strFather);
 						}
 					}
 				}

@@ -207,6 +207,7 @@ namespace RepPP.Toolkit.Window
 			m_txt.Text = strDefault;
 			m_txt.SetBounds(8, 28, 384, 20);
 			Controls.AddRange(new Control[] { new Label { Text = strPrompt, Location = new Point(8, 8), AutoSize = true }, m_txt });
+			ActiveControl = m_txt;
 		}
 	}
 }
