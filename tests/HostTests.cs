@@ -68,6 +68,9 @@ namespace Security.Tests
 				}
 				Exec(security.Application, "UPDATE PROTASSIGN SET ASSIGNVAL = '7' WHERE ENTRYID = '$REP_VERSION'");
 				Assert.Throws<Exception>(() => security.GetSectionCompatbility("S1", "A.B."));
+				Exec(security.Application, "INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNVAL, USERCONTEXT, SYSTID) VALUES ('U1', 1, '$SYSTEM', '$VCS_CONTROLLED', 'T', '', 'S1')");
+				Assert.True(security.IsVCSControlled("S1"));
+				Assert.False(security.IsVCSControlled("S2"));
 			}
 			using (seltaLia.Security security = new seltaLia.Security(Console.OpenApp("U2", Seed)))
 				Assert.False(security.CanAdminSys("S1"));
@@ -105,9 +108,31 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void GrantingARefusedRightReplacesItsRowOnly()
+		{
+			RepPP.Application app = Console.OpenApp("U1", Seed.Concat(new[] {
+				"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT) VALUES ('U1', 1, '$SYSTEM', '$REP_ADMIN_SYS', 1, 'F', 'SYS:S1,SEC:A.B.,MOD:M')",
+				"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT, PRGID) VALUES ('U1', 1, '$SYSTEM', '$REP_ADMIN_SYS', 1, 'F', 'SYS:S1,SEC:A.B.,MOD:M', 'P1')" }).ToArray());
+			using (frmSecurity dlg = new frmSecurity(app, "S1", "A.B.", "M", SecurityEdit.TypeE.Module))
+			{
+				dlg.Show();
+				Console.Member<ListView>(dlg, "lvUsers").Items[0].Selected = true;
+				ListViewItem admin = Console.Member<ListView>(dlg, "lvPermissions").Items.Cast<ListViewItem>().First(i => (string)i.Tag == "$REP_ADMIN_SYS");
+				string strRows = "SELECT GROUP_CONCAT(PRGID || '=' || ASSIGNVAL) FROM (SELECT * FROM PROTASSIGN WHERE ENTRYID = '$REP_ADMIN_SYS' AND USRID = 'U1' ORDER BY PRGID)";
+				admin.Checked = true;
+				Console.Member<Button>(dlg, "btnApply").PerformClick();
+				Assert.Equal("=T,P1=F", Console.Sql(app, strRows));
+				admin.Checked = false;
+				Console.Member<Button>(dlg, "btnApply").PerformClick();
+				Assert.Equal("P1=F", Console.Sql(app, strRows));
+			}
+		}
+
+		[Fact]
 		public void EffectiveRightsShowTheirLevel()
 		{
-			RepPP.Application app = Console.OpenApp("U1", Seed);
+			RepPP.Application app = Console.OpenApp("U1", Seed.Concat(new[] {
+				"INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT) VALUES ('U1', 1, '$SYSTEM', '$REP_ADMIN_SYS', 1, 'F', 'SYS:S1')" }).ToArray());
 			using (frmSecurity dlg = new frmSecurity(app, "S1", "A.B.", "M", SecurityEdit.TypeE.Module))
 			{
 				dlg.Show();
@@ -116,7 +141,7 @@ namespace Security.Tests
 				Application.DoEvents();
 				string[] rights = Console.Member<ListView>(dlg, "lvInheritedPermissions").Items.Cast<ListViewItem>()
 					.Select(i => i.Text + ":" + i.SubItems[1].Text + ":" + i.SubItems[2].Text).ToArray();
-				Assert.Equal(new[] { "Administer:Yes:system (G1)", "Export:Yes:global (G2)", "Version:No:" }, rights);
+				Assert.Equal(new[] { "Administer:No:", "Export:Yes:global (G2), module", "Version:No:" }, rights);
 			}
 		}
 

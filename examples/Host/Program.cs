@@ -45,6 +45,12 @@ namespace Host
 				Print("CanExportSect", security.CanExportSect(strSystem, strSection));
 				Print("CanDeleteSect", security.CanDeleteSect(strSystem, strSection));
 				Print("CanUpdateSect", security.CanUpdateSect(strSystem, strSection));
+				Print("CanCreatePrg", security.CanCreatePrg(strSystem, strSection));
+				Print("CanAdminPrg", security.CanAdminPrg(strSystem, strSection, strModule));
+				Print("CanImportPrg", security.CanImportPrg(strSystem, strSection, strModule));
+				Print("CanExportPrg", security.CanExportPrg(strSystem, strSection, strModule));
+				Print("CanDeletePrg", security.CanDeletePrg(strSystem, strSection, strModule));
+				Print("CanUpdatePrg", security.CanUpdatePrg(strSystem, strSection, strModule));
 				Print("CanRenameComponent", security.CanRenameComponent("MOD"));
 				Print("GetSectionCompatbility", security.GetSectionCompatbility(strSystem, strSection));
 			}
@@ -69,7 +75,7 @@ namespace Host
 		public frmHost(RepPP.Application app, string strSystem, string strSection, string strModule)
 		{
 			Text = "Rep++ Studio";
-			ClientSize = new Size(360, 110);
+			ClientSize = new Size(408, 110);
 			LanguageNode = new RowsetTreeDefNodeHandler(app.RowsetTreeDefs["P_LANGUAGES"].RowsetTrees.Create().RootRowset);
 			app.RowsetDefs["P_HOSTLANG"].Rowsets.Create(RowsetType.rstBuffer);
 			fldDefinedLang.RowsetName = "P_HOSTLANG";
@@ -79,19 +85,22 @@ namespace Host
 			LangHandler = new SCMultiLangHandler(app, LanguageNode, fldDefinedLang, app.CreateChoiceList(ChoiceType.eChoiceLanguage, "1=English"));
 			LangHandler.BuildLangListV();
 			Controls.Add(fldDefinedLang);
-			AddButton("Add language", 40, (s, e) => LanguageNode.ExecuteCmd(sdToolbarCmd.eRecAppendOnSibling));
+			AddButton("Add language", 8, (s, e) => LanguageNode.ExecuteCmd(sdToolbarCmd.eRecAppendOnSibling));
 			AddButton("Delete language", 140, (s, e) => LanguageNode.ExecuteCmd(sdToolbarCmd.eRecDeleteCurrentLn));
-			AddButton("Validate", 240, (s, e) => MessageBox.Show(LangHandler.ValidateLangInfoB().ToString(), Text));
-			AddButton("Module security...", 40, (s, e) =>
+			AddButton("Validate", 272, (s, e) => MessageBox.Show(LangHandler.ValidateLangInfoB().ToString(), Text));
+			AddButton("Module security...", 8, (s, e) =>
 			{
 				using (frmSecurity dlg = new frmSecurity(app, strSystem, strSection, strModule, SecurityEdit.TypeE.Module))
+				{
+					dlg.StartPosition = FormStartPosition.CenterScreen;
 					dlg.ShowDialog(this);
+				}
 			}).Top = 72;
 		}
 
 		private Button AddButton(string strText, int iLeft, EventHandler onClick)
 		{
-			Button btn = new Button { Text = strText, Location = new Point(iLeft - 32, 40), Width = 96 };
+			Button btn = new Button { Text = strText, Location = new Point(iLeft, 40), Width = 128 };
 			btn.Click += onClick;
 			Controls.Add(btn);
 			return btn;

@@ -118,14 +118,18 @@ namespace RepPP
 			return defaults.Count > 0 ? defaults[0] : "";
 		}
 
+		/// <summary>The assignments counted: of the profile's system (or none) and program (or none; any for $ALL).</summary>
+		private const string PROFILE_WHERE = " AND A.SYSTID IN ('', :F) AND (:G = '$ALL' OR A.PRGID IN ('', :G))";
+
 		private string Lookup(string strUser, string strType, string strSystem, string strEntry, string strContext)
 		{
-			List<string> direct = Column("SELECT ASSIGNVAL FROM PROTASSIGN WHERE USRID = :A AND ASSIGNUSRTYPE = :B AND ENTRYSYSTID = :C AND ENTRYID = :D " +
-				"AND USERCONTEXT = :E AND COALESCE(ASSIGNENTRYTYPE, 1) = 1", strUser, strType, strSystem, strEntry, strContext);
+			List<string> direct = Column("SELECT ASSIGNVAL FROM PROTASSIGN A WHERE USRID = :A AND ASSIGNUSRTYPE = :B AND ENTRYSYSTID = :C AND ENTRYID = :D " +
+				"AND USERCONTEXT = :E AND COALESCE(ASSIGNENTRYTYPE, 1) = 1" + PROFILE_WHERE, strUser, strType, strSystem, strEntry, strContext, System, Program);
 			if (direct.Count > 0) return direct[0];
 			List<string> roles = Column("SELECT F.FUNCVALUE FROM PROTASSIGN A JOIN PROTROLEFUNC RF ON RF.ROLEID = A.ENTRYID " +
 				"JOIN PROTFUNCTION F ON F.APPSYSTNAME = RF.APPSYSTNAME AND F.FUNCID = RF.FUNCID WHERE A.USRID = :A AND A.ASSIGNUSRTYPE = :B " +
-				"AND A.ASSIGNENTRYTYPE = 2 AND F.ENTRYSYSTID = :C AND F.ENTRYID = :D AND A.USERCONTEXT = :E", strUser, strType, strSystem, strEntry, strContext);
+				"AND A.ASSIGNENTRYTYPE = 2 AND F.ENTRYSYSTID = :C AND F.ENTRYID = :D AND A.USERCONTEXT = :E" + PROFILE_WHERE,
+				strUser, strType, strSystem, strEntry, strContext, System, Program);
 			return roles.Count == 0 ? null : roles.Contains("T") ? "T" : roles[0];
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using RepPP;
 
 namespace seltaLia
@@ -41,9 +42,16 @@ namespace seltaLia
 			public Hashtable hashAssignments = new Hashtable();
 		}
 
+		/// <summary>
+		/// The row of an assignment that the dialog shows and writes: not restricted to a program, organization or station.
+		/// </summary>
+		private const string SHOWN_ROW_WHERE = " WHERE USRID = :USRID AND ASSIGNUSRTYPE = :TYPE AND ENTRYSYSTID = :SYSTID AND ENTRYID = :ENTRYID" +
+			" AND USERCONTEXT = :CTX AND SYSTID = '' AND PRGID = '' AND COMPID = '' AND STATIONID = ''";
+
 		private Connection m_connection;
 		private string m_strSystemName;
 		private string m_strSectionPath;
+		private string m_strModuleName;
 		private string m_strContext;
 		private EntryInfo[] m_entries;
 		private Hashtable m_hashInherited;
@@ -55,6 +63,7 @@ namespace seltaLia
 			m_connection = connection;
 			m_strSystemName = strSystemName;
 			m_strSectionPath = strSectionPath;
+			m_strModuleName = strModuleName;
 			m_strContext = "SYS:" + strSystemName;
 			if (!string.IsNullOrEmpty(strSectionPath))
 			{
@@ -88,8 +97,9 @@ namespace seltaLia
 		}
 
 		/// <summary>
-		/// The users and groups holding a right on the contexts above this one, and the users holding one through a group:
-		/// key "ID:type", entry name to its contexts joined by '|' (a group's context followed by "(group)").
+		/// The users and groups holding a right on this context or those above it (directly or through a role), and the users
+		/// holding one through a group: key "ID:type", entry name to its contexts joined by '|' (a group's context followed
+		/// by "(group)"); a user keeps the contexts where its security profile grants the right.
 		/// </summary>
 		public Hashtable InheritedGroupUserList
 		{
@@ -123,7 +133,7 @@ namespace seltaLia
 		public Hashtable CloneGroupUserList()
 		{
 			Hashtable hashList = new Hashtable();
-			foreach (string[] arrRow in ReadAssignments(new string[] { m_strContext }))
+			foreach (string[] arrRow in ReadAssignments(new string[] { m_strContext }, false))
 			{
 				GetGroupUser(hashList, arrRow[0] + ":" + arrRow[1], arrRow[1]).hashAssignments[arrRow[2]] = 0;
 			}
@@ -156,7 +166,7 @@ namespace seltaLia
 				{
 					if (guDraft == null || !guDraft.hashAssignments.ContainsKey(strEntry))
 					{
-						Write("DELETE FROM PROTASSIGN WHERE USRID = :USRID AND ASSIGNUSRTYPE = :TYPE AND ENTRYID = :ENTRYID AND USERCONTEXT = :CTX", strKey, strEntry);
+						Write("DELETE FROM PROTASSIGN" + SHOWN_ROW_WHERE, strKey, strEntry);
 					}
 				}
 			}
@@ -167,6 +177,8 @@ namespace seltaLia
 				{
 					if (guCurrent == null || !guCurrent.hashAssignments.ContainsKey(strEntry))
 					{
+						// a right not granted there may be stored refused ('F'): it is replaced
+						Write("DELETE FROM PROTASSIGN" + SHOWN_ROW_WHERE, strKey, strEntry);
 						Write("INSERT INTO PROTASSIGN (USRID, ASSIGNUSRTYPE, ENTRYSYSTID, ENTRYID, ASSIGNENTRYTYPE, ASSIGNVAL, USERCONTEXT) " +
 							"VALUES (:USRID, :TYPE, :SYSTID, :ENTRYID, 1, 'T', :CTX)", strKey, strEntry);
 					}
@@ -217,7 +229,11 @@ namespace seltaLia
 
 		private Hashtable ReadInherited()
 		{
-			List<string> lstContexts = new List<string>(new string[] { "SYS:*", "SYS:" + m_strSystemName, "$DEFAULT", m_strSystemName });
+			List<string> lstContexts = new List<string>(new string[] { "SYS:*", "SYS:" + m_strSystemName, "$DEFAULT", m_strSystemName, m_strContext });
+			if (!string.IsNullOrEmpty(m_strModuleName))
+			{
+				lstContexts.Add(m_strModuleName);
+			}
 			ChoiceList lstAncestors = m_connection.Application.CreateChoiceList(ChoiceType.ctNormal);
 			SCUtil.BuildAncestorSectionListv(m_strSectionPath ?? string.Empty, lstAncestors);
 			for (int i = 0; i < lstAncestors.Count; i++)
@@ -225,10 +241,9 @@ namespace seltaLia
 				lstContexts.Add("SYS:" + m_strSystemName + ",SEC:" + lstAncestors.GetCode(i));
 				lstContexts.Add(lstAncestors.GetCode(i));
 			}
-			lstContexts.Remove(m_strContext);
 
 			Hashtable hashList = new Hashtable();
-			foreach (string[] arrRow in ReadAssignments(lstContexts.ToArray()))
+			foreach (string[] arrRow in ReadAssignments(lstContexts.Distinct().ToArray(), true))
 			{
 				AddContext(GetGroupUser(hashList, arrRow[0] + ":" + arrRow[1], arrRow[1]), arrRow[2], arrRow[3]);
 				if (arrRow[1] == "2")
@@ -239,7 +254,46 @@ namespace seltaLia
 					}
 				}
 			}
+			foreach (string strKey in hashList.Keys)
+			{
+				if (((GroupUser)hashList[strKey]).strUserType == "1")
+				{
+					KeepGrantedContexts((GroupUser)hashList[strKey], strKey.Split(':')[0]);
+				}
+			}
 			return hashList;
+		}
+
+		/// <summary>
+		/// Keeps, for each entry of the user, the contexts where its security profile grants it ('T'); an entry left with
+		/// none is removed.
+		/// </summary>
+		private void KeepGrantedContexts(GroupUser gu, string strUser)
+		{
+			using (SecurityProfile profile = m_connection.Application.SecurityProfiles.Create(strUser, "$SYSTEM", "$ALL"))
+			{
+				foreach (string strEntry in new ArrayList(gu.hashAssignments.Keys))
+				{
+					EntryInfo entry = Array.Find(m_entries, e => e.Name == strEntry);
+					List<string> lstGranted = new List<string>();
+					foreach (string strContext in ((string)gu.hashAssignments[strEntry]).Split('|'))
+					{
+						string strBare = strContext.EndsWith(")") ? strContext.Substring(0, strContext.LastIndexOf('(')) : strContext;
+						if (profile.GetValueForThisContext(entry.SystemId, strEntry, strBare) == "T")
+						{
+							lstGranted.Add(strContext);
+						}
+					}
+					if (lstGranted.Count == 0)
+					{
+						gu.hashAssignments.Remove(strEntry);
+					}
+					else
+					{
+						gu.hashAssignments[strEntry] = string.Join("|", lstGranted.ToArray());
+					}
+				}
+			}
 		}
 
 		private static void AddContext(GroupUser gu, string strEntry, string strContext)
@@ -272,15 +326,21 @@ namespace seltaLia
 		}
 
 		/// <summary>
-		/// Granted assignments of the entries on the contexts: USRID, ASSIGNUSRTYPE, ENTRYID, USERCONTEXT.
+		/// Granted assignments of the entries on the contexts: USRID, ASSIGNUSRTYPE, ENTRYID, USERCONTEXT. Inherited: any row,
+		/// and the granted functions of the roles assigned; else the rows the dialog shows.
 		/// </summary>
-		private List<string[]> ReadAssignments(string[] arrContexts)
+		private List<string[]> ReadAssignments(string[] arrContexts, bool bInherited)
 		{
 			List<string[]> lstRows = new List<string[]>();
+			string strSql = "SELECT USRID, ASSIGNUSRTYPE, ENTRYID, USERCONTEXT FROM PROTASSIGN " +
+				"WHERE USERCONTEXT = :CTX AND ASSIGNVAL = 'T' AND COALESCE(ASSIGNENTRYTYPE, 1) = 1" + (bInherited
+				? " UNION SELECT A.USRID, A.ASSIGNUSRTYPE, F.ENTRYID, A.USERCONTEXT FROM PROTASSIGN A JOIN PROTROLEFUNC RF ON RF.ROLEID = A.ENTRYID" +
+					" JOIN PROTFUNCTION F ON F.APPSYSTNAME = RF.APPSYSTNAME AND F.FUNCID = RF.FUNCID" +
+					" WHERE A.USERCONTEXT = :CTX AND A.ASSIGNENTRYTYPE = 2 AND F.FUNCVALUE = 'T'"
+				: " AND SYSTID = '' AND PRGID = '' AND COMPID = '' AND STATIONID = ''") + " ORDER BY 1";
 			foreach (string strContext in arrContexts)
 			{
-				SqlCommand cmd = m_connection.SqlCommands.Open("SELECT USRID, ASSIGNUSRTYPE, ENTRYID, USERCONTEXT FROM PROTASSIGN " +
-					"WHERE USERCONTEXT = :CTX AND ASSIGNVAL = 'T' AND COALESCE(ASSIGNENTRYTYPE, 1) = 1 ORDER BY USRID");
+				SqlCommand cmd = m_connection.SqlCommands.Open(strSql);
 				cmd.SetParameterValue("CTX", strContext);
 				foreach (string[] arrRow in Read(cmd))
 				{
