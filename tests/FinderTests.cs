@@ -118,6 +118,13 @@ namespace Security.Tests
 			}
 		}
 
+		/// <summary>Raises a list event as the user's action does.</summary>
+		private static void Raise(ListView lv, string strMethod, System.EventArgs e)
+		{
+			typeof(ListView).GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(lv, new object[] { e });
+			Application.DoEvents();
+		}
+
 		[Fact]
 		public void ResultColumnsKeepWidthOrderAndSort()
 		{
@@ -127,16 +134,22 @@ namespace Security.Tests
 				{
 					ListView lv = Search(finder, "U%");
 					lv.Columns["ENTRYID"].Width = 123;
-					lv.Columns["ENTRYID"].DisplayIndex = 0;
-					lv.Columns["ASSIGNVAL"].Width = 77;
+					ColumnHeader value = lv.Columns["ASSIGNVAL"];
+					int iOldIndex = value.DisplayIndex;
+					value.DisplayIndex = 0;
+					Raise(lv, "OnColumnReordered", new ColumnReorderedEventArgs(iOldIndex, 0, value));
+					Raise(lv, "OnColumnClick", new ColumnClickEventArgs(value.Index));
+					Raise(lv, "OnColumnClick", new ColumnClickEventArgs(value.Index));
 					finder.Close();
 				}
 				using (frmAssignFinder finder = Open(c))
 				{
+					Assert.Equal(0, Console.Member<ListView>(finder, "lvSearchRes").Columns["ASSIGNVAL"].DisplayIndex);
 					ListView lv = Search(finder, "U%");
 					Assert.Equal(123, lv.Columns["ENTRYID"].Width);
-					Assert.Equal(0, lv.Columns["ENTRYID"].DisplayIndex);
-					Assert.Equal(77, lv.Columns["ASSIGNVAL"].Width);
+					Assert.Equal(0, lv.Columns["ASSIGNVAL"].DisplayIndex);
+					int iValue = lv.Columns["ASSIGNVAL"].Index;
+					Assert.Equal(new[] { "T", "F", "" }, lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[iValue].Text).ToArray());
 				}
 			}
 		}

@@ -60,6 +60,21 @@ namespace Security.Tests
 		}
 
 		[Fact]
+		public void SelectedReportShowsAndKeepsTheUnsavedChanges()
+		{
+			using (Console c = new Console("INSERT INTO PROTROLE (ROLEID) VALUES ('R1')", "INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID) VALUES ('PROTEC', 'F_GONE')",
+				"INSERT INTO PROTROLEFUNC VALUES ('R1', 'PROTEC', 'F_GONE')"))
+			{
+				c.Select("Roles");
+				seltaLia.ctlItemPicker picker = (seltaLia.ctlItemPicker)c.Current.Controls.Find("ctlFunctions", true)[0];
+				Console.Member<Button>(picker, "btnToAvailableAll").PerformClick();
+				Assert.DoesNotContain("F_GONE", Report(c, "miToolsReportSel"));
+				c.Card("ItemSave");
+				Assert.Equal("0", c.Sql("SELECT COUNT(*) FROM PROTROLEFUNC"));
+			}
+		}
+
+		[Fact]
 		public void OrganizationReportHasNoChildLinesAndAnEmptyListNoReport()
 		{
 			using (Console c = WithUsers())

@@ -18,6 +18,9 @@ namespace RepPP
 
 		internal ChoiceList(Application app, ChoiceType eType) { Application = app; ChoiceType = eType; }
 
+		/// <summary>Raised when the choices are set or read again (the controls of the field show them).</summary>
+		internal event EventHandler Changed;
+
 		public int Count { get { return m_items.Count; } }
 
 		public string List
@@ -32,6 +35,7 @@ namespace RepPP
 					if (parts[0].Length == 0) continue;
 					m_items.Add(new Choice { Value = parts[0], Code = parts[0], Desc = parts.Length > 1 ? parts[1] : parts[0] });
 				}
+				if (Changed != null) Changed(this, EventArgs.Empty);
 			}
 		}
 
@@ -59,6 +63,7 @@ namespace RepPP
 					string strDesc = cursor.ColumnCount > 1 ? cursor.GetColumnValue(1) : strCode;
 					m_items.Add(new Choice { Value = strCode, Code = strCode, Desc = strDesc });
 				}
+			if (Changed != null) Changed(this, EventArgs.Empty);
 		}
 
 		/// <summary>Removes from this list the codes that the other list holds, then sorts by code.</summary>

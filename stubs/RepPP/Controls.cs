@@ -187,6 +187,7 @@ namespace RepPP
 			foreach (string strDesc in list.Descriptions) cb.Items.Add(strDesc);
 			cb.EndUpdate();
 			if (cb.DropDownStyle == ComboBoxStyle.DropDown) cb.Text = strText;
+			else cb.SelectedIndex = cb.Items.IndexOf(strText);
 			m_bUpdating = bUpdating;
 		}
 

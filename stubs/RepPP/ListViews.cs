@@ -71,10 +71,16 @@ namespace RepPP.Toolkit.Window
 			}
 		}
 
-		/// <summary>Saves the column widths under the node.</summary>
+		/// <summary>Saves the column widths and order, and the sort column and direction, under the node.</summary>
 		public virtual void SaveState(UIConfigurationHelper helper, System.Xml.XmlNode node)
 		{
-			foreach (ColumnHeader col in Columns) helper.SetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "WIDTH", col.Width);
+			foreach (ColumnHeader col in Columns)
+			{
+				helper.SetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "WIDTH", col.Width);
+				helper.SetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "ORDER", col.DisplayIndex);
+			}
+			helper.SetNodeAttribute(node, "SORT", m_iSortColumn >= 0 && m_iSortColumn < Columns.Count ? Columns[m_iSortColumn].Name : "");
+			helper.SetNodeAttribute(node, "ASCENDING", m_bAscending);
 		}
 
 		public virtual void LoadState(UIConfigurationHelper helper, System.Xml.XmlNode node)
@@ -84,6 +90,12 @@ namespace RepPP.Toolkit.Window
 				int iWidth = helper.GetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "WIDTH", -1);
 				if (iWidth != -1) col.Width = iWidth;
 			}
+			foreach (ColumnHeader col in Columns.Cast<ColumnHeader>().OrderBy(c => helper.GetNodeAttribute(helper.FindNode(node, "COL" + c.Name), "ORDER", c.Index)).ToArray())
+				col.DisplayIndex = Math.Min(helper.GetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "ORDER", col.Index), Columns.Count - 1);
+			int iSort = Columns.IndexOfKey(helper.GetNodeAttribute(node, "SORT") ?? "");
+			m_bAscending = helper.GetNodeAttribute(node, "ASCENDING", true);
+			m_iSortColumn = iSort;
+			ListViewItemSorter = iSort < 0 ? null : new ItemComparer(iSort, m_bAscending ? 1 : -1);
 		}
 
 		protected void RaiseSetItemInfo(ListViewItem item) { if (SetItemInfo != null) SetItemInfo(this, new SetItemInfoEventArgs(item)); }
@@ -156,21 +168,27 @@ namespace RepPP.Toolkit.Window
 			}
 		}
 
+		/// <summary>Shows the rowset's lines: all added, then sorted once by the list's sort.</summary>
 		public void Fill(Rowset rowset, bool bKeepSelection)
 		{
 			Rowset = rowset;
 			if (m_def != rowset.RowsetDef) RowsetDef = rowset.RowsetDef;
+			System.Collections.IComparer sorter = ListViewItemSorter;
+			ListViewItemSorter = null;
 			BeginUpdate();
 			Items.Clear();
+			List<ListViewLineItem> items = new List<ListViewLineItem>();
 			for (int i = 0; i < rowset.LineCount; i++)
 			{
 				if (rowset.ThisLineState(i) == LineState.Deleted) continue;
 				ListViewLineItem item = new ListViewLineItem("");
 				item.LineBookmark = rowset.LineBookmark(i);
 				SetTexts(item, i);
-				Items.Add(item);
-				RaiseSetItemInfo(item);
+				items.Add(item);
 			}
+			Items.AddRange(items.ToArray());
+			foreach (ListViewLineItem item in items) RaiseSetItemInfo(item);
+			ListViewItemSorter = sorter;
 			EndUpdate();
 		}
 

@@ -259,7 +259,7 @@ namespace RepPP.About
 
 namespace RepPP.HtmlReportPreview
 {
-	/// <summary>Stand-in for the HTML report preview: Mono has no HTML renderer, so it shows the report's text.</summary>
+	/// <summary>Stand-in for the HTML report preview: Mono has no HTML renderer, so it shows the report's text, a line an item.</summary>
 	public class frmHtmlReportPreview : Form
 	{
 		public readonly string ReportText;
@@ -268,7 +268,10 @@ namespace RepPP.HtmlReportPreview
 			ReportText = File.ReadAllText(strFile);
 			Text = Path.GetFileName(strFile);
 			ClientSize = new Size(700, 500);
-			Controls.Add(new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, Text = ReportText });
+			ListBox lstLines = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false, HorizontalScrollbar = true };
+			lstLines.ItemHeight = lstLines.Font.Height + 2;
+			lstLines.Items.AddRange(ReportText.Split('\n'));
+			Controls.Add(lstLines);
 		}
 	}
 }
@@ -286,7 +289,9 @@ namespace RepPP.Toolkit
 	{
 		public string TemporaryPath = Path.GetTempPath();
 
-		/// <summary>The rowset tree's root lines (and, with bDisplayTree, their child lines) through the XSL file.</summary>
+		/// <summary>The rowset tree's root lines (and, with bDisplayTree, their child lines) through the XSL file. The
+		/// tree is not read: the current line's children are shown as they are (unsaved changes included), the other
+		/// lines' children are read into a tree of the report's own.</summary>
 		public string GenerateReport(RowsetTree tree, string strXsl, bool bDisplayTree)
 		{
 			XmlDocument doc = new XmlDocument();
@@ -294,16 +299,29 @@ namespace RepPP.Toolkit
 			report.SetAttribute("title", tree.RowsetTreeDef.Name);
 			Rowset root = tree.RootRowset;
 			int iSaved = root.CurrentLine;
-			for (int i = 0; i < root.LineCount; i++)
+			using (RowsetTree other = tree.RowsetTreeDef.RowsetTrees.Create())
 			{
-				XmlElement line = AppendLine(report, root, i);
-				if (!bDisplayTree) continue;
-				root.SelectLine(i);
-				tree.ReadChildren();
-				for (int n = 1; n < tree.Rowsets.Length; n++)
-					for (int c = 0; c < tree.Rowsets[n].LineCount; c++) AppendLine(line, tree.Rowsets[n], c);
+				for (int i = 0; i < root.LineCount; i++)
+				{
+					if (root.ThisLineState(i) == LineState.Deleted) continue;
+					XmlElement line = AppendLine(report, root, i);
+					if (!bDisplayTree) continue;
+					RowsetTree children = tree;
+					if (i != iSaved)
+					{
+						children = other;
+						root.SelectLine(i);
+						other.RootRowset.Empty();
+						other.RootRowset.AddBlankLine(true);
+						other.RootRowset.CopyLineFrom(root, CopyFieldOpt.ValuesOnly, false, false);
+						other.ReadChildren();
+					}
+					for (int n = 1; n < children.Rowsets.Length; n++)
+						for (int c = 0; c < children.Rowsets[n].LineCount; c++)
+							if (children.Rowsets[n].ThisLineState(c) != LineState.Deleted) AppendLine(line, children.Rowsets[n], c);
+				}
 			}
-			if (iSaved >= 0 && bDisplayTree) { root.SelectLine(iSaved); tree.ReadChildren(); }
+			root.SelectLine(iSaved);
 			return Transform(doc, strXsl);
 		}
 

@@ -205,6 +205,7 @@ namespace RepPP
 				if (m_choiceList == null)
 				{
 					m_choiceList = new ChoiceList(RowsetDef.Application, ChoiceType.ctNormal);
+					m_choiceList.Changed += (s, e) => RowsetDef.RaiseDisplayChanged();
 					if (HasChoiceList) ReadChoiceList();
 				}
 				return m_choiceList;
@@ -218,7 +219,6 @@ namespace RepPP
 			string strAtom = RowsetDef.Application.GetAtomText(ChoiceAtom, AtomType.Atom);
 			if (strAtom.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase)) ChoiceList.BuildFromDb(strAtom);
 			else ChoiceList.List = strAtom;
-			RowsetDef.RaiseDisplayChanged();
 		}
 
 		/// <summary>The value of the current line of the def's active rowset.</summary>

@@ -374,6 +374,8 @@ namespace seltaLia.AssignmentFinder
             this.lvSearchRes.UseDescription = true;
             this.lvSearchRes.View = System.Windows.Forms.View.Details;
             this.lvSearchRes.ColumnWidthChanged += new System.Windows.Forms.ColumnWidthChangedEventHandler(this.lvSearchRes_ColumnWidthChanged);
+            this.lvSearchRes.ColumnReordered += new System.Windows.Forms.ColumnReorderedEventHandler(this.lvSearchRes_ColumnLayoutChanged);
+            this.lvSearchRes.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(this.lvSearchRes_ColumnLayoutChanged);
             this.lvSearchRes.DoubleClick += new System.EventHandler(this.lvSearchRes_DoubleClick);
             this.lvSearchRes.SetItemInfo += new RepPP.Toolkit.Window.ListViewBase.SetItemInfoHandler(this.lvSearchRes_SetItemInfo);
             // 

@@ -801,6 +801,12 @@ namespace seltaLia.AssignmentFinder
 			SaveResultCfg();
 		}
 
+		private void lvSearchRes_ColumnLayoutChanged(object sender, EventArgs e)
+		{
+			// the new column order or sort is in place once the event is handled
+			BeginInvoke(new MethodInvoker(SaveResultCfg));
+		}
+
 		#region Criterias Events
 
 		private void fldCriteria1_ItemSelected(object sender, EventArgs e)

@@ -54,7 +54,11 @@ namespace seltaLia.AssignmentFinder
 
 		private void btnOk_Click(object sender, EventArgs e)
 		{
-			if (m_rstAssign.RootRowset.ValidActiveLine() == 0 && m_rstAssign.WriteToDb() == 0)
+			if (m_rstAssign.RootRowset.ValidActiveLine() != 0)
+			{
+				return;
+			}
+			if (m_rstAssign.WriteToDb() == 0)
 			{
 				DialogResult = DialogResult.OK;
 			}
