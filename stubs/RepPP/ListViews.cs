@@ -76,8 +76,9 @@ namespace RepPP.Toolkit.Window
 		{
 			foreach (ColumnHeader col in Columns)
 			{
-				helper.SetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "WIDTH", col.Width);
-				helper.SetNodeAttribute(helper.FindNode(node, "COL" + col.Name), "ORDER", col.DisplayIndex);
+				System.Xml.XmlNode colNode = helper.FindNode(node, "COL" + col.Name);
+				helper.SetNodeAttribute(colNode, "WIDTH", col.Width);
+				helper.SetNodeAttribute(colNode, "ORDER", col.DisplayIndex);
 			}
 			helper.SetNodeAttribute(node, "SORT", m_iSortColumn >= 0 && m_iSortColumn < Columns.Count ? Columns[m_iSortColumn].Name : "");
 			helper.SetNodeAttribute(node, "ASCENDING", m_bAscending);

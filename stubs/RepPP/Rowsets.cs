@@ -251,12 +251,9 @@ namespace RepPP
 		public int Validate()
 		{
 			string strValue = Value;
-			string strError = null;
-			if ((IsRequired || IsPrimaryKey && !IsEmptyKeyAllowed) && strValue.Trim().Length == 0)
-				strError = RowsetDef.Application.GetAtomText("errRequiredField", AtomType.Error);
-			else if (FormatError(strValue) != null)
-				strError = RowsetDef.Application.GetAtomText(FormatError(strValue), AtomType.Error);
+			string strError = (IsRequired || IsPrimaryKey && !IsEmptyKeyAllowed) && strValue.Trim().Length == 0 ? "errRequiredField" : FormatError(strValue);
 			if (strError == null) return (int)ValRetStatus.SUCCESS;
+			strError = RowsetDef.Application.GetAtomText(strError, AtomType.Error);
 			FieldGenEventArgs e = new FieldGenEventArgs(this, FldEvent.Validate);
 			e.ErrorText = strError;
 			e.EventState = EventState.INVALID;
