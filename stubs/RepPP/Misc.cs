@@ -299,7 +299,7 @@ namespace RepPP.Toolkit
 			report.SetAttribute("title", tree.RowsetTreeDef.Name);
 			Rowset root = tree.RootRowset;
 			int iSaved = root.CurrentLine;
-			using (RowsetTree other = tree.RowsetTreeDef.RowsetTrees.Create())
+			using (RowsetTree other = bDisplayTree ? tree.RowsetTreeDef.RowsetTrees.Create() : null)
 			{
 				for (int i = 0; i < root.LineCount; i++)
 				{
