@@ -86,6 +86,9 @@ namespace Security.Tests
 				Find(c, "FUNCID LIKE 'F_%'");
 				Assert.Equal("F_A", c.Editor.ListviewSB.Items[0].SubItems[1].Text);
 				Assert.Single(c.ListTexts);
+				Find(c, "WHERE FUNCID LIKE 'F_%'");
+				Assert.Equal("F_A", c.Editor.ListviewSB.Items[0].SubItems[1].Text);
+				Assert.Single(c.ListTexts);
 				c.Select("Functions");
 				Assert.Equal("", c.Editor.StatusText);
 				Find(c, "ENTRYID = 'E1'");

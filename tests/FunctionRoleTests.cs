@@ -139,6 +139,14 @@ namespace Security.Tests
 				num.InnerControl.Text = "42";
 				c.Card("ItemSave");
 				Assert.Equal("2|42", c.Sql("SELECT DATATYPE || '|' || DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E1'"));
+				c.Messages.Clear();
+				c.App.RowsetDefs["P_TVENTRY"].FieldDefs["DATATYPE"].Value = "1";
+				c.Card("ItemSave");
+				Assert.Equal(new[] { "A value of the data type is required" }, c.Messages);
+				Assert.Equal("2|42", c.Sql("SELECT DATATYPE || '|' || DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E1'"));
+				((ComboBox)Fld(c.Current, "fldDEFAULTVAL_BOOL").InnerControl).SelectedIndex = 0;
+				c.Card("ItemSave");
+				Assert.Equal("1|T", c.Sql("SELECT DATATYPE || '|' || DEFAULTVAL FROM PROTENTRY WHERE ENTRYID = 'E1'"));
 			}
 		}
 

@@ -123,12 +123,14 @@ namespace RepPP.Framework.Window
 		public string WhereClause;
 		public string Description { get { return WhereClause; } }
 		public DirectSearchMethod(string strWhere) { WhereClause = strWhere; }
-		/// <summary>Reads the tree with the clause joined (AND) to the node's own WHERE.</summary>
+		/// <summary>Reads the tree with the clause (a leading WHERE dropped) joined (AND) to the node's own WHERE.</summary>
 		public int ReadRowsetTreeUsingSearchMethod(RowsetTree tree, object dataAccess)
 		{
 			RowsetTreeDefNode root = tree.RowsetTreeDef.Nodes[0];
 			string strNodeWhere = root.GetSelectSqlWhere();
-			root.SetSelectSqlWhere(string.IsNullOrEmpty(strNodeWhere) ? WhereClause : strNodeWhere + " AND (" + WhereClause + ")");
+			string strCond = WhereClause.Trim();
+			if (strCond.StartsWith("WHERE ", StringComparison.OrdinalIgnoreCase)) strCond = strCond.Substring(6);
+			root.SetSelectSqlWhere(string.IsNullOrEmpty(strNodeWhere) ? strCond : strNodeWhere + " AND (" + strCond + ")");
 			return tree.ReadFromDb();
 		}
 	}

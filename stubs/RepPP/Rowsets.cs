@@ -232,7 +232,7 @@ namespace RepPP
 			set { SetValue(value, true, SetFieldOpt.None); }
 		}
 
-		/// <summary>Throws FormatException for a malformed number or date.</summary>
+		/// <summary>Throws FormatException for a malformed number or date, or a code not in a fixed choice list.</summary>
 		public void SetValue(string strValue, bool bNotify, SetFieldOpt eOpt)
 		{
 			if (FormatError(strValue ?? "") != null) throw new FormatException(Name + ": " + strValue);
@@ -261,11 +261,13 @@ namespace RepPP
 			return (int)ValRetStatus.FAILURE;
 		}
 
-		/// <summary>The error atom of a value that is not a number (int field) or a date (date field); null when it fits.</summary>
+		/// <summary>The error atom of a value that is not a number (int field), a date (date field) or a code of a fixed choice list (not a SELECT); null when it fits.</summary>
 		internal string FormatError(string strValue)
 		{
 			if (strValue.Length > 0 && DataType == "int" && !long.TryParse(strValue, out long l)) return "errInvalidNumber";
 			if (strValue.Length > 0 && DataType == "date" && !DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return "errInvalidDate";
+			if (strValue.Length > 0 && HasChoiceList && ChoiceList.FindCode(strValue) < 0
+				&& !RowsetDef.Application.GetAtomText(ChoiceAtom, AtomType.Atom).TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase)) return "errNotInList";
 			return null;
 		}
 	}
