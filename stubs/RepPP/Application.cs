@@ -167,10 +167,15 @@ namespace RepPP
 			string strTail = "";
 			int iOrder = strSql.LastIndexOf(" ORDER BY ", StringComparison.OrdinalIgnoreCase);
 			if (iOrder >= 0) { strTail = strSql.Substring(iOrder); strSql = strSql.Substring(0, iOrder); }
-			string strCond = strWhere.Trim();
-			if (strCond.StartsWith("WHERE ", StringComparison.OrdinalIgnoreCase)) strCond = strCond.Substring(6);
+			string strCond = DropWhere(strWhere);
 			bool bHasWhere = System.Text.RegularExpressions.Regex.IsMatch(strSql, @"\sWHERE\s", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 			return strSql + (bHasWhere ? " AND (" + strCond + ")" : " WHERE " + strCond) + strTail;
+		}
+		/// <summary>The condition of a clause, without its leading WHERE.</summary>
+		internal static string DropWhere(string strWhere)
+		{
+			string strCond = strWhere.Trim();
+			return strCond.StartsWith("WHERE ", StringComparison.OrdinalIgnoreCase) ? strCond.Substring(6) : strCond;
 		}
 		public string FormatMessage(string strFormat, params object[] args) { return string.Format(strFormat, args); }
 	}

@@ -128,8 +128,7 @@ namespace RepPP.Framework.Window
 		{
 			RowsetTreeDefNode root = tree.RowsetTreeDef.Nodes[0];
 			string strNodeWhere = root.GetSelectSqlWhere();
-			string strCond = WhereClause.Trim();
-			if (strCond.StartsWith("WHERE ", StringComparison.OrdinalIgnoreCase)) strCond = strCond.Substring(6);
+			string strCond = Tool.DropWhere(WhereClause);
 			root.SetSelectSqlWhere(string.IsNullOrEmpty(strNodeWhere) ? strCond : strNodeWhere + " AND (" + strCond + ")");
 			return tree.ReadFromDb();
 		}

@@ -216,10 +216,13 @@ namespace RepPP
 		public void ReadChoiceList()
 		{
 			if (!HasChoiceList) return;
-			string strAtom = RowsetDef.Application.GetAtomText(ChoiceAtom, AtomType.Atom);
-			if (strAtom.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase)) ChoiceList.BuildFromDb(strAtom);
+			string strAtom = ChoiceAtomText;
+			if (IsSelect(strAtom)) ChoiceList.BuildFromDb(strAtom);
 			else ChoiceList.List = strAtom;
 		}
+
+		private string ChoiceAtomText { get { return RowsetDef.Application.GetAtomText(ChoiceAtom, AtomType.Atom); } }
+		private static bool IsSelect(string strAtom) { return strAtom.TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase); }
 
 		/// <summary>The value of the current line of the def's active rowset.</summary>
 		public string Value
@@ -267,7 +270,7 @@ namespace RepPP
 			if (strValue.Length > 0 && DataType == "int" && !long.TryParse(strValue, out long l)) return "errInvalidNumber";
 			if (strValue.Length > 0 && DataType == "date" && !DateTime.TryParse(strValue, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d)) return "errInvalidDate";
 			if (strValue.Length > 0 && HasChoiceList && ChoiceList.FindCode(strValue) < 0
-				&& !RowsetDef.Application.GetAtomText(ChoiceAtom, AtomType.Atom).TrimStart().StartsWith("SELECT", StringComparison.OrdinalIgnoreCase)) return "errNotInList";
+				&& !IsSelect(ChoiceAtomText)) return "errNotInList";
 			return null;
 		}
 	}
