@@ -46,6 +46,10 @@ namespace Security.Tests
 				Assert.Equal("F2", c.Editor.ListviewSB.Items[0].SubItems[1].Text);
 				c.Select("Other");
 				Assert.Equal("F3", c.Editor.ListviewSB.Items[0].SubItems[1].Text);
+				using (SCSecTreeView tree = new SCSecTreeView(null, new SCProtec.EditorParamsStruct { bShowCategory = true }, null))
+				{
+					Assert.Equal(3, tree.Nodes[3].Nodes.Count);
+				}
 			}
 		}
 

@@ -179,6 +179,47 @@ namespace Security.Tests
 			MoveAndSave("Roles", "ctlFunctions", "PROTROLEFUNC", "INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID) VALUES ('SALES', 'F1')", 4);
 		}
 
+		private static void Raise(Control ctl, string strMethod, System.EventArgs e)
+		{
+			ctl.GetType().GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(ctl, new object[] { e });
+		}
+
+		[Fact]
+		public void RolePickerTellsEachMoveAndMovesTheItemAskedFromASortedList()
+		{
+			using (Console c = new Console(Seed.Concat(new[] { "INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID) VALUES ('SALES', 'F1')" }).ToArray()))
+			{
+				c.Select("Roles");
+				ctlItemPicker picker = (ctlItemPicker)c.Current.Controls.Find("ctlFunctions", true)[0];
+				Raise(picker.lvwAvailable, "OnColumnClick", new ColumnClickEventArgs(1));
+				Assert.True(picker.MoveItemByID("PROTEC.F1", true, "FUNCKEY"));
+				Assert.Equal("PROTEC.F1", picker.lvwSelected.Rowset.Fields["FUNCKEY"].GetValue(0, false));
+				using (new SCDoubleSelectList(picker, false, false, null, null, false))
+				{
+					picker.lvwAvailable.Items[0].Selected = true;
+					picker.lvwSelected.Items[0].Selected = true;
+				}
+
+				System.Collections.Generic.List<string> moves = new System.Collections.Generic.List<string>();
+				picker.PickerDataChanged += (sender, e) => moves.Add(e.Destination + " " + string.Join(";", picker.MovedDataKeys));
+				System.Collections.Generic.List<bool> selectedItemsInfo = new System.Collections.Generic.List<bool>();
+				picker.PickerSetItemInfo += (object sender, bool bAvailableList, RepPP.Toolkit.Window.ListViewBase.SetItemInfoEventArgs e, ref bool bOverrided) =>
+				{
+					if (sender == picker.lvwSelected) selectedItemsInfo.Add(bAvailableList);
+				};
+				picker.AllowDoubleClickMoveItem = false;
+				Console.Member<Button>(picker, "btnToSelectedAll").PerformClick();
+				Console.Member<Button>(picker, "btnToAvailableAll").PerformClick();
+				Assert.Equal(new[] { "AvailableToSelected ~;0", "SelectedToAvailable ~;1" }, moves);
+				Assert.NotEmpty(selectedItemsInfo);
+				Assert.DoesNotContain(true, selectedItemsInfo);
+
+				picker.lvwAvailable.Items[0].Selected = true;
+				Raise(picker.lvwAvailable, "OnDoubleClick", System.EventArgs.Empty);
+				Assert.Empty(picker.lvwSelected.Items);
+			}
+		}
+
 		[Fact]
 		public void ProgramGroupProgramsArePickedAndSaved()
 		{

@@ -295,7 +295,7 @@ namespace seltaLia
 				{
 					string strGrp1;
 					string strGrp2;
-					if(bGetGrp1Ancestor)
+					if(!bGetGrp1Ancestor)
 					{
 						strGrp1 = strTemp;
 						strGrp2 = strEntryGrp;
@@ -336,14 +336,14 @@ namespace seltaLia
 				string strSys = fldSys.GetValue(nLoop,false);
 				string strGrp = fldGrp.GetValue(nLoop,false);
 
-				//exclude Entry System Id
-				if(strEntryGrp!=strGrp && strEntryGrpSys!=strSys)
+				//exclude the Entry Group itself
+				if(strEntryGrp!=strGrp || strEntryGrpSys!=strSys)
 				{
 					string strGrpName = strSys+","+strGrp;
 
 					string strGrp1;
 					string strGrp2;
-					if(bGetGrp1Ancestor)
+					if(!bGetGrp1Ancestor)
 					{
 						strGrp1 = strGrp;
 						strGrp2 = strEntryGrp;

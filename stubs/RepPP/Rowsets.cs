@@ -422,7 +422,7 @@ namespace RepPP
 			Line line = m_lines[iLine];
 			if (line.Values[iField] == strValue) return false;
 			line.Values[iField] = strValue;
-			if (line.State == LineState.Unchanged || line.State == LineState.lsNewLine) line.State = LineState.Changed;
+			if (line.State == LineState.Unchanged) line.State = LineState.Changed;
 			return true;
 		}
 

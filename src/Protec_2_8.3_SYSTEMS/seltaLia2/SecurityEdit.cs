@@ -123,7 +123,7 @@ namespace seltaLia
 			RepPP.Application app = RepPP.Application.GetApplication();
 			SqlCommand cmd = app.DataConnection.SqlCommands.Open("SELECT ENTRYID, ENTRYDESC, ENTRYSYSTID FROM PROTENTRY WHERE ENTRYID = :ENTRYID");
 			cmd.SetParameterValue("ENTRYID", strEntryId);
-			List<string[]> lstRows = Read(cmd);
+			List<string[]> lstRows = Read(app.DataConnection, cmd);
 			return lstRows.Count == 0 ? null : NewEntry(lstRows[0]);
 		}
 
@@ -313,7 +313,7 @@ namespace seltaLia
 			{
 				SqlCommand cmd = m_connection.SqlCommands.Open("SELECT MBRID, MBRTYPE FROM PROTMEMBER WHERE USRGRPID = :USRGRPID");
 				cmd.SetParameterValue("USRGRPID", lstGroups[i]);
-				foreach (string[] arrRow in Read(cmd))
+				foreach (string[] arrRow in Read(m_connection, cmd))
 				{
 					List<string> lstTarget = arrRow[1] == "2" ? lstGroups : lstUsers;
 					if (!lstTarget.Contains(arrRow[0]))
@@ -342,7 +342,7 @@ namespace seltaLia
 			{
 				SqlCommand cmd = m_connection.SqlCommands.Open(strSql);
 				cmd.SetParameterValue("CTX", strContext);
-				foreach (string[] arrRow in Read(cmd))
+				foreach (string[] arrRow in Read(m_connection, cmd))
 				{
 					if (Array.Exists(m_entries, entry => entry.Name == arrRow[2]))
 					{
@@ -373,10 +373,10 @@ namespace seltaLia
 
 		private List<string[]> Read(string strSql)
 		{
-			return Read(m_connection.SqlCommands.Open(strSql));
+			return Read(m_connection, m_connection.SqlCommands.Open(strSql));
 		}
 
-		private static List<string[]> Read(SqlCommand cmd)
+		private static List<string[]> Read(Connection connection, SqlCommand cmd)
 		{
 			List<string[]> lstRows = new List<string[]>();
 			SqlCursor cursor = null;
@@ -396,6 +396,10 @@ namespace seltaLia
 							lstRows.Add(arrRow);
 						}
 					}
+				}
+				else
+				{
+					throw new Exception(connection.ErrorMessage);
 				}
 			}
 			return lstRows;

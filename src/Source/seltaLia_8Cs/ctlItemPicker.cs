@@ -29,6 +29,7 @@ namespace seltaLia
         private string m_strPKFieldName = "";
 
         private bool m_bAllowDblClickMove = false;
+        private bool m_bSelectorButtonsEnabled = true;
         private System.Windows.Forms.SortOrder m_eAvailSortDir = System.Windows.Forms.SortOrder.Ascending;
         private System.Windows.Forms.SortOrder m_eSelectedSortDir = System.Windows.Forms.SortOrder.Ascending;
         private int m_iAvailListWidth;
@@ -199,7 +200,7 @@ namespace seltaLia
             this.btnToSelected.Enabled = bEnable;
             this.btnToAvailableAll.Enabled = bEnable;
             this.btnToSelectedAll.Enabled = bEnable;
-            this.m_bAllowDblClickMove = bEnable;
+            this.m_bSelectorButtonsEnabled = bEnable;
             this.Refresh();
         }
         public void SetEnabledState(bool bEnabled)
@@ -218,7 +219,7 @@ namespace seltaLia
             bool bOverrided = false;
 
             if (this.PickerSetItemInfo != null)
-                this.PickerSetItemInfo(sender, true, e, ref bOverrided);
+                this.PickerSetItemInfo(sender, false, e, ref bOverrided);
 
             if (!bOverrided)
             {
@@ -283,7 +284,7 @@ namespace seltaLia
 
         private void OnlvwAvailableDoubleClick(object sender, System.EventArgs e)
         {
-            if (this.m_bAllowDblClickMove)
+            if (this.m_bAllowDblClickMove && this.m_bSelectorButtonsEnabled)
             {
                 this.btnToSelected.PerformClick();
             }
@@ -291,7 +292,7 @@ namespace seltaLia
 
         private void OnlvwSelectedDoubleClick(object sender, System.EventArgs e)
         {
-            if (this.m_bAllowDblClickMove)
+            if (this.m_bAllowDblClickMove && this.m_bSelectorButtonsEnabled)
             {
                 this.btnToAvailable.PerformClick();
             }
@@ -339,12 +340,12 @@ namespace seltaLia
             this.lvwSelected.Fill(this.lvwSelected.Rowset, false);
 
             this.DisableSelectorButtons(true);
-            if (!this.SelectedAll)
+            if (this.SelectedAll)
             {
                 this.m_strRemovedItemKey = "~;1";
 
                 if (this.PickerDataChanged != null)
-                    this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.AvailableToSelected));
+                    this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.SelectedToAvailable));
             }
             this.SelectedAll = false;
         }
@@ -408,7 +409,7 @@ namespace seltaLia
             this.m_strRemovedItemKey = "~;0";
 
             if (this.PickerDataChanged != null)
-                this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.SelectedToAvailable));
+                this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.AvailableToSelected));
         }
         private void OnlvwAvailableEnter(object sender, System.EventArgs e)
         {
@@ -566,9 +567,9 @@ namespace seltaLia
             for (i = 0; i < rowset.LineCount; i++)
             {
                 rowset.SelectLine(i);
-                if (rowset.RowsetDef.FieldDefs[strIDFieldName].Value == strItemID)
+                if (rowset.RowsetDef.FieldDefs[strIDFieldName].Value == strItemID && rowset.LineState != LineState.Deleted)
                 {
-                    lvw.Items[i].Selected = true;
+                    ((ListViewRowset)lvw).FindItemFromLineBookmark(rowset.LineBookmark(i)).Selected = true;
                     btnMove.PerformClick();
                     bFound = true;
                     break;

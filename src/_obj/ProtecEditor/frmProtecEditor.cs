@@ -668,6 +668,7 @@ namespace seltaLia
             string sWheres = SBRowset.Node.GetSelectSqlWhere();
             RepPP.RowsetTreeDef treeDef = ce.RowsetTree.RowsetTreeDef;
             RepPP.RowsetTreeDefNode nodeDef = treeDef.Nodes[0];
+            string sInitialWheres = nodeDef.GetSelectSqlWhere();
             using (RepPP.RowsetTree tree = treeDef.RowsetTrees.Create())
             {
                 tree.RootRowset.Select(true, false);
@@ -677,7 +678,7 @@ namespace seltaLia
                 if ((tree).ReadFromDb() == 0)
                     GenerateReport(tree);
             }
-            SBRowset.Node.SetSelectSqlWhere(sWheres);
+            nodeDef.SetSelectSqlWhere(sInitialWheres);
             selRowset.RowsetDef.RestoreActiveRowset(true);
             selRowset.Select(true, true);
  

@@ -515,7 +515,7 @@ namespace seltaLia
 				if (arrCategoriesInfo.Count > 0)
 				{
 					RepTreeNodeListView tvNodeCat = CreateListViewNode(EditorTypeE.ET_FUNCTIONS, 9, "P_TVCATFUNCTIONS") as RepTreeNodeListView;
-					tvNodeCat.Text = app.GetAtomText("lblOther", AtomType.eDbAtomTitle);
+					tvNodeCat.Text = (app != null) ? app.GetAtomText("lblOther", AtomType.eDbAtomTitle) : string.Empty;
 					tvNode.Nodes.Add(tvNodeCat);
 
 					foreach (string strCatName in arrCategoriesInfo)
@@ -538,7 +538,7 @@ namespace seltaLia
 				if (arrCategoriesInfo.Count > 0)
 				{
 					RepTreeNodeListView tvNodeCat = CreateListViewNode(EditorTypeE.ET_ROLES, 9, "P_TVCATROLES") as RepTreeNodeListView;
-					tvNodeCat.Text = app.GetAtomText("lblOther", AtomType.eDbAtomTitle);
+					tvNodeCat.Text = (app != null) ? app.GetAtomText("lblOther", AtomType.eDbAtomTitle) : string.Empty;
 					tvRoleNode.Nodes.Add(tvNodeCat);
 
 					foreach (string strCatName in arrCategoriesInfo)
@@ -581,7 +581,8 @@ namespace seltaLia
 		#region Module methods
 		private TreeNode CreateListViewNode(EditorTypeE eType, int iImageIndex, string strLVRsTreeDefName)
 		{
-			TreeNode tvNode = new RepTreeNodeListView(this, m_choiceListNodeType.GetCode((int)eType), (int)eType, iImageIndex, iImageIndex, strLVRsTreeDefName, null);
+			string strText = (m_choiceListNodeType != null) ? m_choiceListNodeType.GetCode((int)eType) : string.Empty;
+			TreeNode tvNode = new RepTreeNodeListView(this, strText, (int)eType, iImageIndex, iImageIndex, strLVRsTreeDefName, null);
 
 			return tvNode;
 		}
@@ -609,7 +610,7 @@ namespace seltaLia
 						tNode.Nodes.Add(CreateListViewNode(EditorTypeE.ET_ROLES, 4, "P_TVCATROLE"));
 						break;
 					case "P_TVFUNCTIONS":
-						tNode.Nodes.Add(CreateListViewNode(EditorTypeE.ET_FUNCTIONS, 4, "P_TVCATFUNCTION"));
+						tNode.Nodes.Add(CreateListViewNode(EditorTypeE.ET_FUNCTIONS, 5, "P_TVCATFUNCTION"));
 						break;
 				}
 			}

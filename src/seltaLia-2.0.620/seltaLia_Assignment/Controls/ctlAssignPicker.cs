@@ -147,7 +147,7 @@ namespace seltaLia
         {
             foreach (ListViewItem item in lvwSelected.Items)
             {
-                if (item.ImageIndex != m_iImageIndex)
+                if (item.ImageIndex != m_iImageIndex && lvwSelected.SelectedItem != item)
                 {
                     item.ImageIndex = m_iImageIndex;
                 }

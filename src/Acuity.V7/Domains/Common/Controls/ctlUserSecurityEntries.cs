@@ -291,10 +291,8 @@ namespace seltaLia
                     foreach (Field fldLoop in pklist)
                         catAns += fldLoop.GetValue(i, false) + ",";
 
-                    // If the line is new we add it.
-                    if (state != LineState.Changed)
-                        pkvals.Add(catAns);
-                    else if (!pkvals.Contains(catAns))
+                    // If the key is new we add it.
+                    if (!pkvals.Contains(catAns))
                         pkvals.Add(catAns);
                     else
                     {

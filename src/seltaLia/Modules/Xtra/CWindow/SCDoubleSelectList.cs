@@ -230,18 +230,20 @@ namespace seltaLia
 
 		private void OnAvailableSelIndexChanged(object sender, System.EventArgs e)
 		{
-			m_butAdd.Enabled = (m_lvAvailable.SelectedItems.Count != 0);
+			if (m_butAdd != null)
+				m_butAdd.Enabled = (m_lvAvailable.SelectedItems.Count != 0);
 		}
 
 		private void OnSelectedSelIndexChanged(object sender, System.EventArgs e)
 		{
-			m_butRemove.Enabled = (m_lvSelected.SelectedItems.Count != 0);
+			if (m_butRemove != null)
+				m_butRemove.Enabled = (m_lvSelected.SelectedItems.Count != 0);
 		}
 
 		private void m_lvSelected_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			if (m_lvSelected.SelectedItems.Count != 0 && e.KeyCode == Keys.Space)
-				OnRemoveClick(m_butAdd, System.EventArgs.Empty);
+				OnRemoveClick(m_butRemove, System.EventArgs.Empty);
 		}
 
 		private void m_lvAvailable_KeyUp(object sender, System.Windows.Forms.KeyEventArgs e)
