@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -26,10 +27,16 @@ namespace Security.Tests
 
 		private static RepPPField Fld(Form frm, string strName) { return (RepPPField)frm.Controls.Find(strName, true)[0]; }
 
+		/// <summary>Calls the control's protected event method (OnKeyPress, OnDoubleClick...) with the arguments.</summary>
+		private static void Raise(Control ctl, string strMethod, System.EventArgs e)
+		{
+			ctl.GetType().GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(ctl, new object[] { e });
+		}
+
 		private static bool KeyAccepted(RepPPField fld, char c)
 		{
 			KeyPressEventArgs e = new KeyPressEventArgs(c);
-			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fld.InnerControl, new object[] { e });
+			Raise(fld.InnerControl, "OnKeyPress", e);
 			return !e.Handled;
 		}
 
@@ -179,11 +186,6 @@ namespace Security.Tests
 			MoveAndSave("Roles", "ctlFunctions", "PROTROLEFUNC", "INSERT INTO PROTFUNCTION (APPSYSTNAME, FUNCID) VALUES ('SALES', 'F1')", 4);
 		}
 
-		private static void Raise(Control ctl, string strMethod, System.EventArgs e)
-		{
-			ctl.GetType().GetMethod(strMethod, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(ctl, new object[] { e });
-		}
-
 		[Fact]
 		public void RolePickerTellsEachMoveAndMovesTheItemAskedFromASortedList()
 		{
@@ -200,9 +202,9 @@ namespace Security.Tests
 					picker.lvwSelected.Items[0].Selected = true;
 				}
 
-				System.Collections.Generic.List<string> moves = new System.Collections.Generic.List<string>();
+				List<string> moves = new List<string>();
 				picker.PickerDataChanged += (sender, e) => moves.Add(e.Destination + " " + string.Join(";", picker.MovedDataKeys));
-				System.Collections.Generic.List<bool> selectedItemsInfo = new System.Collections.Generic.List<bool>();
+				List<bool> selectedItemsInfo = new List<bool>();
 				picker.PickerSetItemInfo += (object sender, bool bAvailableList, RepPP.Toolkit.Window.ListViewBase.SetItemInfoEventArgs e, ref bool bOverrided) =>
 				{
 					if (sender == picker.lvwSelected) selectedItemsInfo.Add(bAvailableList);
