@@ -56,47 +56,47 @@ namespace seltaLia
 
         private void GetDefaultValueIfNecessary()
         {
-            FieldDef def = this.m_rowset.RowsetDef.FieldDefs["DATATYPE"];
-            FieldDef def2 = this.m_rowset.RowsetDef.FieldDefs["DEFAULTVAL"];
-            FieldDef def3 = this.m_rowset.RowsetDef.FieldDefs["FUNCVALUE"];
-            string str = def3.Value;
-            bool flag = false;
-            string str2 = def.Value;
-            if (str2 != null)
+            FieldDef fldDefDataType = this.m_rowset.RowsetDef.FieldDefs["DATATYPE"];
+            FieldDef fldDefDefaultVal = this.m_rowset.RowsetDef.FieldDefs["DEFAULTVAL"];
+            FieldDef fldDefFuncValue = this.m_rowset.RowsetDef.FieldDefs["FUNCVALUE"];
+            string strFuncValue = fldDefFuncValue.Value;
+            bool bInvalidValue = false;
+            string strDataType = fldDefDataType.Value;
+            if (strDataType != null)
             {
-                if (!(str2 == "1"))
+                if (!(strDataType == "1"))
                 {
-                    if (str2 == "2")
+                    if (strDataType == "2")
                     {
                         try
                         {
-                            int.Parse(str);
+                            int.Parse(strFuncValue);
                         }
                         catch
                         {
-                            flag = true;
+                            bInvalidValue = true;
                         }
                     }
-                    else if (str2 == "4")
+                    else if (strDataType == "4")
                     {
                         try
                         {
-                            DateTime.Parse(str);
+                            DateTime.Parse(strFuncValue);
                         }
                         catch
                         {
-                            flag = true;
+                            bInvalidValue = true;
                         }
                     }
                 }
-                else if ((str != "T") && (str != "F"))
+                else if ((strFuncValue != "T") && (strFuncValue != "F"))
                 {
-                    flag = true;
+                    bInvalidValue = true;
                 }
             }
-            if (flag)
+            if (bInvalidValue)
             {
-                def3.Value = def2.Value;
+                fldDefFuncValue.Value = fldDefDefaultVal.Value;
             }
         }
 
