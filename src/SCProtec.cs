@@ -582,9 +582,7 @@ namespace seltaLia
 		private TreeNode CreateListViewNode(EditorTypeE eType, int iImageIndex, string strLVRsTreeDefName)
 		{
 			string strText = (m_choiceListNodeType != null) ? m_choiceListNodeType.GetCode((int)eType) : string.Empty;
-			TreeNode tvNode = new RepTreeNodeListView(this, strText, (int)eType, iImageIndex, iImageIndex, strLVRsTreeDefName, null);
-
-			return tvNode;
+			return new RepTreeNodeListView(this, strText, (int)eType, iImageIndex, iImageIndex, strLVRsTreeDefName, null);
 		}
 
 		/// <summary>

@@ -160,7 +160,7 @@ namespace seltaLia
         {
             ErrorProvider.Reset();
             ErrorProvider.AddError( this, e.FieldDef, e.ErrorText );
-            mainStatusBar.Panels[0].Text = e.FieldDef.Prompt+" - "+(string)e.ErrorText;
+            mainStatusBar.Panels[0].Text = e.FieldDef.Prompt+" - "+e.ErrorText;
         }
         #region Load/Show
         /// <summary>

@@ -189,8 +189,7 @@ namespace seltaLia.AssignmentFinder
 		private CriteriaTypeE GetCriteriaFromField(Field fldCriteria)
 		{
 		    // The criteria type are based on the position hold in the ChoiceDef file
-		    CriteriaTypeE eType = (CriteriaTypeE)fldCriteria.ValueAsInt.Value;
-		    return eType;
+		    return (CriteriaTypeE)fldCriteria.ValueAsInt.Value;
 		}
 
 		private void BuildControlType(Field fldCriteria, RepPPField fldCtrl)

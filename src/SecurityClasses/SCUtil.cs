@@ -314,10 +314,8 @@ namespace seltaLia
 		/// </summary>
 		public static bool IsUserAlreadyDefined(Connection connection,string strUserID)
 		{
-			bool result;
 			string strCount = SCUtil.ExecSimpleSelectStrParam(connection, "GetCountUserId", "USRID", strUserID.ToUpper());			
-			result = (int.Parse(strCount)> 0);
-			return result;
+			return (int.Parse(strCount)> 0);
 		}
 
 		/// <summary>
@@ -397,15 +395,13 @@ namespace seltaLia
 
 		public static bool LockDisplay(IntPtr handle)
 		{
-			bool result = LockWindowUpdate(handle);
-			return result;
+			return LockWindowUpdate(handle);
 		}
 
 		
 		public static bool UnlockDisplay()
 		{
-			bool result = LockWindowUpdate(IntPtr.Zero);
-			return result;
+			return LockWindowUpdate(IntPtr.Zero);
 		}
 		public static void AutoSizeListview(ListView lv)
 		{
