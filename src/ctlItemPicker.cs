@@ -34,7 +34,7 @@ namespace seltaLia
         private System.Windows.Forms.SortOrder m_eSelectedSortDir = System.Windows.Forms.SortOrder.Ascending;
         private int m_iAvailListWidth;
         private int m_iSelectedListWidth;
-        string  m_strRemovedItemKey = "";
+        string  m_strMovedDataKeys = "";
         private bool m_bAllowAvailablePersistance = false;
         private bool m_bVisible;
         private bool m_bSelectedAll;
@@ -54,7 +54,7 @@ namespace seltaLia
         {
             get
             {
-                return this.m_strRemovedItemKey.Split(new char[] { ';' });
+                return this.m_strMovedDataKeys.Split(new char[] { ';' });
             }
         }
         public bool AllowDoubleClickMoveItem
@@ -342,7 +342,7 @@ namespace seltaLia
             this.DisableSelectorButtons(true);
             if (this.SelectedAll)
             {
-                this.m_strRemovedItemKey = "~;1";
+                this.m_strMovedDataKeys = "~;1";
 
                 if (this.PickerDataChanged != null)
                     this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.SelectedToAvailable));
@@ -406,7 +406,7 @@ namespace seltaLia
             this.lvwAvailable.Fill(this.lvwAvailable.Rowset, false);
 
             this.DisableSelectorButtons(true);
-            this.m_strRemovedItemKey = "~;0";
+            this.m_strMovedDataKeys = "~;0";
 
             if (this.PickerDataChanged != null)
                 this.PickerDataChanged(this, new UserSecEventArgs(UserSecEventArgs.DestinationE.AvailableToSelected));
